@@ -108,6 +108,23 @@ public class BallController : MonoBehaviour {
 		}
 	}
 	
+	public Ball GetBall(string name){
+		
+		int id = GetBallId(name);
+		
+		return id<0?null:balls[id];
+	}
+	
+	public int GetBallId(string name){
+		
+		for(int i=0; i<balls.Length; i++){
+			
+			if(balls[i].name==name)return i;
+		}
+		
+		return -1;
+	}
+	
 	public void Stop(){
 		
 		myRigidbody.isKinematic = true;

@@ -59,7 +59,8 @@ public enum PrizeTypes
     Coin,
     Ticket,
     FreeBall,
-    PrizeWheel
+    PrizeWheel,
+    Badge
 }
 public enum GameEvents
 {

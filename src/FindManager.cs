@@ -176,7 +176,7 @@ public class FindManager : MonoBehaviour {
             PrizeBox.ins.Show(sessionPrizes[currentPrize], true);
             // A new board is dealt after the win, and the player pays again for the next tap.
             Init();
-            GameguruTools.Analytics.LogEvent("Bonus Oyunlar", "Bul Kazan", sessionPrizes[currentPrize].prizeType.ToString());
+            GarnodorTools.Analytics.LogEvent("Bonus Oyunlar", "Bul Kazan", sessionPrizes[currentPrize].prizeType.ToString());
         }
         rotating = false;
     }
@@ -203,7 +203,7 @@ public class FindManager : MonoBehaviour {
         {
             int index = UnityEngine.Random.Range(0, source.Count);
             // Free balls the player already owns are redrawn.
-            while (source[index].prizeType == PrizeTypes.FreeBall && UserPrefs.GetBool("Ball" + source[index].ball + "_Avaiable"))
+            while (source[index].prizeType == PrizeTypes.FreeBall && BallController.ins.balls[source[index].ball].available)
                 index = UnityEngine.Random.Range(0, source.Count);
             
             // Prizes are kept unique by id.

@@ -88,7 +88,7 @@ public class GameManager : MonoBehaviour
 
     void Update()
     {
-        if (MainManager.gameMode != GameModes.None)
+        if (MainManager.gameMode != GameModes.Single)
         {
             if (gameStarted)
             {
@@ -121,7 +121,7 @@ public class GameManager : MonoBehaviour
 
     public void GameStart()
     {
-        if (MainManager.gameMode != GameModes.None)
+        if (MainManager.gameMode != GameModes.Single)
         {
             if (!gameStarted)
             {
@@ -257,7 +257,7 @@ public class GameManager : MonoBehaviour
                     BallController.ins.FirstKick();
                     OpponentController.ins.Kick();
                 }
-                else if (MainManager.gameMode == GameModes.None)
+                else if (MainManager.gameMode == GameModes.Single)
                 {
                     BallController.ins.Kick();
                 }
@@ -317,7 +317,7 @@ public class GameManager : MonoBehaviour
 
         int score = Security.score;
 
-        if (MainManager.gameMode == GameModes.None)
+        if (MainManager.gameMode == GameModes.Single)
         {
             difficulty += 0.02f;
             if (difficulty > 1f) difficulty = 1f;

@@ -96,7 +96,7 @@ public class GiftManager : MonoBehaviour {
 			// A value of 2 is stored for a ball that was sent; accepting a gift stores 1.
 			UserPrefs.SetInt(BallController.ins.balls[MenuManager.ins.selectedBall].name+"_Gift", 2);
 			MenuManager.ins.ShowBall (MenuManager.ins.selectedBall);
-			GameguruTools.Analytics.LogEvent("Hediye Kutusu", "Hediye Edildi", BallController.ins.balls[MenuManager.ins.selectedBall].name);
+			GarnodorTools.Analytics.LogEvent("Hediye Kutusu", "Hediye Edildi", BallController.ins.balls[MenuManager.ins.selectedBall].name);
 		}
 		else
 			PlayCenter.Authenticate();
@@ -111,7 +111,7 @@ public class GiftManager : MonoBehaviour {
 			             Localization.Get("Ball")+" "+MenuManager.ins.selectedBall,
 			             defaultGift);
 			MenuManager.ins.ShowBall (MenuManager.ins.selectedBall);
-			GameguruTools.Analytics.LogEvent("Hediye Kutusu", "İstek Gönderildi", BallController.ins.balls[MenuManager.ins.selectedBall].name);
+			GarnodorTools.Analytics.LogEvent("Hediye Kutusu", "İstek Gönderildi", BallController.ins.balls[MenuManager.ins.selectedBall].name);
 		}
 		else
 			PlayCenter.Authenticate();
@@ -165,7 +165,7 @@ public class GiftManager : MonoBehaviour {
 				}
 				PGS.HandleGift(gift.ID, true);
 				UserPrefs.SetInt (gift.PayLoad+"_Gift", 1);
-				GameguruTools.Analytics.LogEvent("Hediye Kutusu", "Hediye Kabul Edildi", gift.PayLoad);
+				GarnodorTools.Analytics.LogEvent("Hediye Kutusu", "Hediye Kabul Edildi", gift.PayLoad);
 				return true;
 			}
 			else
@@ -186,7 +186,7 @@ public class GiftManager : MonoBehaviour {
 		{
 			SoundManager.ins.PlayFromPool (AudioType.UI_BACK);
 			PGS.HandleGift(obj.name, false);
-			GameguruTools.Analytics.LogEvent("Hediye Kutusu", "Hediye Red Edildi", obj.name);
+			GarnodorTools.Analytics.LogEvent("Hediye Kutusu", "Hediye Red Edildi", obj.name);
 			RequestReceived();
 			obj.SetActive(false);
 		}
@@ -229,7 +229,7 @@ public class GiftManager : MonoBehaviour {
 					UserPrefs.SetInt (gift.PayLoad+"_Gift", 2);
 					MessageBox.Show(Localization.Get("Congratulations")+"\n"+Localization.Get("WishAccepted"),
 					                MessageBoxTypes.OnlyOk, AlertTypes.Info);
-					GameguruTools.Analytics.LogEvent("Hediye Kutusu", "İstek Kabul Edildi", gift.PayLoad);
+					GarnodorTools.Analytics.LogEvent("Hediye Kutusu", "İstek Kabul Edildi", gift.PayLoad);
 					RequestReceived();
 					return true;
 				}
@@ -258,7 +258,7 @@ public class GiftManager : MonoBehaviour {
 		{
 			SoundManager.ins.PlayFromPool (AudioType.UI_BACK);
 			PGS.HandleGift(obj.name, false);
-			GameguruTools.Analytics.LogEvent("Hediye Kutusu", "İstek Red Edildi", obj.name);
+			GarnodorTools.Analytics.LogEvent("Hediye Kutusu", "İstek Red Edildi", obj.name);
 			RequestReceived();
 			obj.SetActive(false);
 		}

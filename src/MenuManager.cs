@@ -45,7 +45,8 @@ public class MenuManager : MonoBehaviour {
 	[HideInInspector]
 	public int boxGamePrize;
 	
-	private int selectedBall = 0;
+	[HideInInspector]
+	public int selectedBall = 0;
 	private UILabel bestScoreLabel;
 	private UILabel dailyScoreLabel;
 	private UILabel endScoreLabel;

@@ -96,10 +96,10 @@ public class OpponentController : MonoBehaviour {
 			}else if(data.evnt == 3){
 				SoundManager.ins.PlayFromPool(AudioType.STOPPER);
 				onOut = true;
-				MenuManager.ins.GameContinue(MenuManager.PlayerType.OPPONENT);
+				MenuManager.ins.GameContinue(2);
 			}else if(data.evnt == 4){
 				onOut = true;
-				MenuManager.ins.GameContinue(MenuManager.PlayerType.OPPONENT);
+				MenuManager.ins.GameContinue(2);
 			}
 		}
 	}
@@ -207,7 +207,7 @@ public class OpponentController : MonoBehaviour {
 				SoundManager.ins.PlayFromPool(AudioType.GOALPOST);
 			}
 		}else if(collision.transform.tag == "Stopper"){
-			if(MainManager.gameMode != GameModes.Solo){
+			if(MainManager.gameMode != GameModes.Single){
 				float mod;
 				// Above the blocker, vertical speed is -6 * -2 = +12. Below it, -6 * 4 = -24.
 				// Horizontal speed is 5 / 5 = 1.
@@ -218,7 +218,7 @@ public class OpponentController : MonoBehaviour {
 				}
 				myRigidbody.velocity = new Vector3(speed / 5, -bounce * mod, 0);
 				onOut = true;
-				MenuManager.ins.GameContinue(MenuManager.PlayerType.OPPONENT);
+				MenuManager.ins.GameContinue(2);
 			}
 		}
 	}
@@ -234,7 +234,7 @@ public class OpponentController : MonoBehaviour {
 		}
 		if(collider.transform.tag == "Out"){
 			onOut = true;
-			MenuManager.ins.GameContinue(MenuManager.PlayerType.OPPONENT);
+			MenuManager.ins.GameContinue(2);
 		}
 	}
 }

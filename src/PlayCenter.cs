@@ -78,6 +78,11 @@ public static class PlayCenter  {
 	}
 
 
+	public static void IncrementEvent( string eventId, int steps ) {
+		PlayGameServices.incrementEvent( eventId, steps );
+	}
+
+
 	public static void unlockAchievement (string achievementId) {
 		PlayGameServices.unlockAchievement( achievementId, true );
 	}

@@ -17,7 +17,7 @@ public class StopperScript : MonoBehaviour {
 		opponentTransform = OpponentController.ins.myTransform;
 		shadow = GetChild.Object(gameObject, "shadow").transform;
 		myTransform.position = data.pivot.position;
-		if(MainManager.gameMode == GameModes.Solo){
+		if(MainManager.gameMode == GameModes.Single){
 			// In Solo it moves only once score reaches 20, and only if a random roll falls under
 			// difficulty. It then starts after 1 second.
 			if(Security.score >= 20 && Random.Range(0f, 1f) < GameManager.ins.difficulty){
@@ -47,7 +47,7 @@ public class StopperScript : MonoBehaviour {
 		if(moving){
 			var target = new Vector3();
 			var delta = 0f;
-			if(MainManager.gameMode == GameModes.Solo){
+			if(MainManager.gameMode == GameModes.Single){
 				target = data.pivot.position + myTransform.forward * 0.5f;
 				delta = Time.deltaTime * 2f;
 			}else{
@@ -58,7 +58,7 @@ public class StopperScript : MonoBehaviour {
 			}
 			myTransform.position = Vector3.MoveTowards(myTransform.position, target, delta);
 			if(Vector3.Distance(myTransform.position, target) < 0.01f){
-				if(MainManager.gameMode == GameModes.Solo){
+				if(MainManager.gameMode == GameModes.Single){
 					moving = false;
 				}else{
 					data.direction = !data.direction;

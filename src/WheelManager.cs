@@ -238,7 +238,7 @@ public class WheelManager : MonoBehaviour
 
         int randomSel = Random.Range(0, tempItems.Count);
         // Reroll while the pick is a free ball the player already has.
-        while (tempItems[randomSel].prizeType == PrizeTypes.FreeBall && UserPrefs.GetBool("Ball" + tempItems[randomSel].ball + "_Avaiable", false))
+        while (tempItems[randomSel].prizeType == PrizeTypes.FreeBall && BallController.ins.balls[tempItems[randomSel].ball].available)
         {
             randomSel = Random.Range(0, tempItems.Count);
         }
@@ -269,4 +269,5 @@ public class WheelItem
     public int prize;
     public int ball;
     public int percent;
+    public int id;
 }
