@@ -113,6 +113,7 @@ public static class Program
 			else if (c is UITexture tx && tx.mainTexture != null) s.Append(" texture=" + tx.mainTexture.name);
 			else if (c is Animator an && an.state != null) s.Append(" anim=" + an.state);
 			else if (c is UIButton b && !b.isEnabled) s.Append(" disabled");
+			else if (c is Renderer r && r.material.values.TryGetValue("_MainTex", out object t)) s.Append(" texture=" + ((Texture)t).name);
 		}
 		Console.WriteLine(s);
 		for (int i = 0; i < go.transform.childCount; i++) Show(go.transform.GetChild(i).gameObject, depth + 1);
