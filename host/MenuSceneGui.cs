@@ -181,6 +181,7 @@ public static partial class Scenes
 		settings.langListBg = N(gp + "LangListBg");
 		settings.langList = N(gp + "LangList");
 		settings.langItem = Off(Toggle(gp + "LangItem", settings.BtnLanguageItem).gameObject);
+		settings.langItem.GetComponent<UIToggle>().group = 1;
 		L(gp + "LangItem/Label");
 
 		ContinueBox cont = Popup<ContinueBox>("ContinuePopup");

@@ -65,7 +65,8 @@ public static class Program
 
 	static void Call(string type, string method, string[] args)
 	{
-		Component target = Target(type).GetComponents<Component>().First(c => c.GetType().Name == type);
+		Component[] cs = Target(type).GetComponents<Component>();
+		Component target = cs.FirstOrDefault(c => c.GetType().Name == type) ?? cs.First(c => c.GetType().GetMethods().Any(x => x.Name == method));
 		MethodInfo m = target.GetType().GetMethods().First(x => x.Name == method && x.GetParameters().Length >= args.Length);
 		ParameterInfo[] ps = m.GetParameters();
 		var values = new object[ps.Length];
@@ -113,6 +114,7 @@ public static class Program
 			else if (c is UITexture tx && tx.mainTexture != null) s.Append(" texture=" + tx.mainTexture.name);
 			else if (c is Animator an && an.state != null) s.Append(" anim=" + an.state);
 			else if (c is UIButton b && !b.isEnabled) s.Append(" disabled");
+			else if (c is AudioSource au && au.isPlaying) s.Append(" playing");
 		}
 		Console.WriteLine(s);
 		for (int i = 0; i < go.transform.childCount; i++) Show(go.transform.GetChild(i).gameObject, depth + 1);
