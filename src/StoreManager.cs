@@ -300,6 +300,7 @@ public class StoreManager : MonoBehaviour {
 			GetChild.Object(MenuManager.ins.footerFreeOffers, "BtnInvite").SetActive(false);
 			GetChild.Object(MenuManager.ins.footerFreeOffers, "BtnGameOffer").SetActive(false);
 			GetChild.Object(MenuManager.ins.footerFreeOffers, "BtnMoreGames").SetActive(false);
+			MenuManager.ins.boxGameId.name = "Id";
 		}
 
 		GameObject freeObject;
