@@ -110,6 +110,7 @@ public static class Program
 			else if (c is UISprite sp) s.Append(" sprite=" + sp.spriteName);
 			else if (c is UIToggle tg) s.Append(" toggle=" + tg.value);
 			else if (c is UIPanel p) s.Append(" alpha=" + p.alpha);
+			else if (c is AnimatedAlpha aa) s.Append(" alpha=" + aa.alpha);
 			else if (c is UITexture tx && tx.mainTexture != null) s.Append(" texture=" + tx.mainTexture.name);
 			else if (c is Animator an && an.state != null) s.Append(" anim=" + an.state);
 			else if (c is UIButton b && !b.isEnabled) s.Append(" disabled");

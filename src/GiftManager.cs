@@ -91,7 +91,7 @@ public class GiftManager : MonoBehaviour {
 		if(PlayCenter.IsSignedIn())
 		{
 			PGS.SendGift(BallController.ins.balls[MenuManager.ins.selectedBall].name,
-			             Localization.Get("Ball")+" "+MenuManager.ins.selectedBall,
+			             Localization.Get("Ball")+" "+(MenuManager.ins.selectedBall+1),
 			             defaultGift);
 			// A value of 2 is stored for a ball that was sent; accepting a gift stores 1.
 			UserPrefs.SetInt(BallController.ins.balls[MenuManager.ins.selectedBall].name+"_Gift", 2);
@@ -108,7 +108,7 @@ public class GiftManager : MonoBehaviour {
 		{
 			SoundManager.ins.PlayFromPool (AudioType.UI_BUTTON);
 			PGS.SendWish(BallController.ins.balls[MenuManager.ins.selectedBall].name,
-			             Localization.Get("Ball")+" "+MenuManager.ins.selectedBall,
+			             Localization.Get("Ball")+" "+(MenuManager.ins.selectedBall+1),
 			             defaultGift);
 			MenuManager.ins.ShowBall (MenuManager.ins.selectedBall);
 			GarnodorTools.Analytics.LogEvent("Hediye Kutusu", "İstek Gönderildi", BallController.ins.balls[MenuManager.ins.selectedBall].name);

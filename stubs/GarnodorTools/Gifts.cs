@@ -1,5 +1,6 @@
 // Stand-in for the maker's GameguruTools gift service: the requests addressed to the player are the JSON list in
-// the file named by GIFT_REQUESTS; handled requests are removed from it.
+// the file named by GIFT_REQUESTS; handled requests are removed from it. Waiting requests are announced when the player
+// signs in to Play Games.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -21,6 +22,10 @@ namespace GameguruTools {
 	public static class GameguruManager {
 		public static event Action<List<GiftRequest>> giftsLoadedEvent;
 		public static event Action requestReceivedEvent;
+
+		static GameguruManager() {
+			Prime31.GPGManager.authenticationSucceededEvent += id => { if (requestReceivedEvent != null) requestReceivedEvent(); };
+		}
 
 		internal static void GiftsLoaded(List<GiftRequest> gifts) { if (giftsLoadedEvent != null) giftsLoadedEvent(gifts); }
 	}
