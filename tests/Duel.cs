@@ -27,7 +27,7 @@ public class Duel
 				"call MenuManager BtnReplay", "show GameGui");
 		Assert.DoesNotContain("[error]", o);
 		Assert.Equal("Tutorial\n", HostRun.Shown(o, "Tutorial"));
-		Assert.StartsWith("Stopper(Clone)\n", HostRun.Shown(o, "Stopper(Clone)"));
+		Assert.StartsWith("Stopper(Clone) texture=", HostRun.Shown(o, "Stopper(Clone)"));
 		string start = HostRun.Shown(o, "GameGui");
 		Assert.Contains("Name label=\"Player 1\"", start);
 		Assert.Contains("Name label=\"Player 2\"", start);
