@@ -894,8 +894,8 @@ public class MenuManager : MonoBehaviour {
 		int[] cupPrizes = {100,400,700,1000,1400,1800,2300,2800,3500,4300,5000};
 		int aboveId = cupNo > cupPrizes.Length - 1 ? cupPrizes.Length - 1 : cupNo;
 		int prize = cupPrizes[aboveId];
-		if(cupNo > cupPrizes.Length) {
-			prize += ((cupNo - cupPrizes.Length) * 250);
+		if(cupNo > aboveId) {
+			prize += ((cupNo - aboveId) * 250);
 		}
 		return prize;
 	}

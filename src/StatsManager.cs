@@ -86,7 +86,7 @@ public class StatsManager : MonoBehaviour
 		UserPrefs.SetInt("TotalPlay", total);
 		
 		// play services
-		PlayCenter.SubmitScore("LEADERBOARD_ID_PLACEHOLDER", score);
+		PlayCenter.SubmitScore(Leaderboards.Goals, score);
 		if(score >= 15)
 			PlayCenter.unlockAchievement("ACHIEVEMENT_ID_1_PLACEHOLDER");
 		if(score >= 30)
