@@ -5,11 +5,12 @@ using UnityEngine;
 
 public static class Build
 {
-	/// <summary>Finds an object by its path of names from the scene root, inactive ones too.</summary>
+	/// <summary>Finds an object by its path of names from the scene root, inactive ones too. Of roots with the same
+	/// name (a reload brings new ones beside the kept DontDestroyOnLoad ones) it takes the newest.</summary>
 	public static GameObject Find(string path)
 	{
 		string[] names = path.Split('/');
-		GameObject go = Engine.roots.FirstOrDefault(g => g.name == names[0]);
+		GameObject go = Engine.roots.LastOrDefault(g => g.name == names[0]);
 		for (int i = 1; go != null && i < names.Length; i++)
 		{
 			Transform t = go.transform.FindChild(names[i]);
@@ -18,19 +19,17 @@ public static class Build
 		return go;
 	}
 
-	/// <summary>Makes the object at path (its parent must exist) with the given components.</summary>
+	/// <summary>Makes the object at path with the given components, and any missing parents on the way.</summary>
 	public static GameObject Obj(string path, params Type[] components)
 	{
 		int cut = path.LastIndexOf('/');
 		var go = new GameObject(path.Substring(cut + 1));
-		if (cut >= 0) go.transform.parent = Find(path.Substring(0, cut)).transform;
+		if (cut >= 0) go.transform.parent = (Find(path.Substring(0, cut)) ?? Obj(path.Substring(0, cut))).transform;
 		foreach (Type t in components) go.AddComponent(t);
 		return go;
 	}
 
 	public static T Get<T>(string path) where T : Component { return Find(path).GetComponent<T>(); }
-
-	public static T Add<T>(string path) where T : Component, new() { return Obj(path, typeof(T)).GetComponent<T>(); }
 
 	public static Texture2D Blank(string name) { return new Texture2D(8, 8) { name = name }; }
 

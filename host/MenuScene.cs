@@ -9,39 +9,18 @@ public static partial class Scenes
 {
 	const string Sku = ".bouncesoccer";
 
-	/// <summary>Like Build.Find, but the newest root of that name: after a reload the kept (DontDestroyOnLoad) roots share names with the new ones.</summary>
-	static GameObject Find(string path)
-	{
-		string[] names = path.Split('/');
-		GameObject go = Engine.roots.LastOrDefault(g => g.name == names[0]);
-		for (int i = 1; go != null && i < names.Length; i++) go = go.transform.FindChild(names[i])?.gameObject;
-		return go;
-	}
-
-	static T Get<T>(string path) where T : Component { return Find(path).GetComponent<T>(); }
-
-	/// <summary>Makes the object at path with the given components, and any missing parents on the way.</summary>
-	static GameObject N(string path, params Type[] components)
-	{
-		int cut = path.LastIndexOf('/');
-		var go = new GameObject(path.Substring(cut + 1));
-		if (cut >= 0) go.transform.parent = (Find(path.Substring(0, cut)) ?? N(path.Substring(0, cut))).transform;
-		foreach (Type t in components) go.AddComponent(t);
-		return go;
-	}
-
-	static T A<T>(string path) where T : Component { return N(path, typeof(T)).GetComponent<T>(); }
+	static T A<T>(string path) where T : Component { return Obj(path, typeof(T)).GetComponent<T>(); }
 
 	static UILabel L(string path) { return A<UILabel>(path); }
 	static UISprite S(string path) { return A<UISprite>(path); }
 	static UITexture Tex(string path) { return A<UITexture>(path); }
 	static GameObject Off(GameObject go) { go.SetActive(false); return go; }
-	static GameObject[] Objs(string parent, params string[] names) { return names.Select(n => N(parent + "/" + n)).ToArray(); }
+	static GameObject[] Objs(string parent, params string[] names) { return names.Select(n => Obj(parent + "/" + n)).ToArray(); }
 
 	static T Popup<T>(string name, string open = "PopupOpen", string close = "PopupClose") where T : Component
 	{
-		GameObject go = N(name, typeof(UIPanel), typeof(Animator), typeof(T));
-		N(name + "/Popup");
+		GameObject go = Obj(name, typeof(UIPanel), typeof(Animator), typeof(T));
+		Obj(name + "/Popup");
 		Build.Popup(go, open, close);
 		return go.GetComponent<T>();
 	}
@@ -94,22 +73,22 @@ public static partial class Scenes
 
 		Popup<MessageBox>("MessageBox");
 		L("MessageBox/Popup/Text");
-		N("MessageBox/Popup/Waiting");
+		Obj("MessageBox/Popup/Waiting");
 		foreach (string b in new[] { "ButtonOk", "ButtonCancel", "ButtonFull" })
 		{
-			N("MessageBox/Popup/" + b, typeof(UIButton));
+			Obj("MessageBox/Popup/" + b, typeof(UIButton));
 			L("MessageBox/Popup/" + b + "/Text");
 		}
 	}
 
 	static void World()
 	{
-		N("Main Camera", typeof(Camera), typeof(CameraManager)).camera.fieldOfView = 15;
-		Off(N("BallCam", typeof(Camera)));
-		N("BallPivot");
+		Obj("Main Camera", typeof(Camera), typeof(CameraManager)).camera.fieldOfView = 15;
+		Off(Obj("BallCam", typeof(Camera)));
+		Obj("BallPivot");
 
 		string[] trails = Enum.GetNames(typeof(TrailTypes)).Skip(1).ToArray();
-		BallController bc = N("Ball", typeof(BallController), typeof(Rigidbody), typeof(Collider), typeof(MeshRenderer)).GetComponent<BallController>();
+		BallController bc = Obj("Ball", typeof(BallController), typeof(Rigidbody), typeof(Collider), typeof(MeshRenderer)).GetComponent<BallController>();
 		bc.ballPivot = Find("BallPivot").transform;
 		bc.trails = Objs("Ball", trails);
 		bc.balls = Enumerable.Range(0, 30).Select(i => new Ball
@@ -124,7 +103,7 @@ public static partial class Scenes
 		}).ToArray();
 		A<BallShadow>("BallShadow").ball = bc.transform;
 
-		OpponentController oc = N("Opponent", typeof(OpponentController), typeof(Rigidbody), typeof(Collider), typeof(MeshRenderer)).GetComponent<OpponentController>();
+		OpponentController oc = Obj("Opponent", typeof(OpponentController), typeof(Rigidbody), typeof(Collider), typeof(MeshRenderer)).GetComponent<OpponentController>();
 		oc.trails = Objs("Opponent", trails);
 		oc.balls = Enumerable.Range(1, 30).Select(i => new Material { name = "Ball" + i }).ToArray();
 
@@ -133,50 +112,50 @@ public static partial class Scenes
 
 		foreach (string side in new[] { "LeftPos", "RightPos" })
 		{
-			N(side).transform.localPosition = new Vector3(side == "LeftPos" ? -6 : 6, 0, 0);
+			Obj(side).transform.localPosition = new Vector3(side == "LeftPos" ? -6 : 6, 0, 0);
 			for (int i = 0; i < 6; i++)
-				N(side + "/Pivot" + i).transform.localPosition = new Vector3(0, -4 + i * 1.6f, 2);
+				Obj(side + "/Pivot" + i).transform.localPosition = new Vector3(0, -4 + i * 1.6f, 2);
 		}
-		N("CenterPos");
+		Obj("CenterPos");
 		for (int i = 0; i < 10; i++)
 		{
-			N("CenterPos/Slot" + i).transform.localPosition = new Vector3(-3.6f + i * 0.8f, 0, 0);
-			N("CenterPos/Slot" + i + "/Pivot0").transform.localPosition = new Vector3(0, 2, 0);
-			N("CenterPos/Slot" + i + "/Pivot1").transform.localPosition = new Vector3(0, -2, 0);
+			Obj("CenterPos/Slot" + i).transform.localPosition = new Vector3(-3.6f + i * 0.8f, 0, 0);
+			Obj("CenterPos/Slot" + i + "/Pivot0").transform.localPosition = new Vector3(0, 2, 0);
+			Obj("CenterPos/Slot" + i + "/Pivot1").transform.localPosition = new Vector3(0, -2, 0);
 		}
-		N("Ground", typeof(MeshRenderer));
+		Obj("Ground", typeof(MeshRenderer));
 
-		Off(N("TemplateHolder"));
-		N("TemplateHolder/Stopper", typeof(StopperScript), typeof(Collider), typeof(MeshRenderer));
-		N("TemplateHolder/Stopper/shadow");
+		Off(Obj("TemplateHolder"));
+		Obj("TemplateHolder/Stopper", typeof(StopperScript), typeof(Collider), typeof(MeshRenderer));
+		Obj("TemplateHolder/Stopper/shadow");
 
-		N("Out", typeof(Collider)).tag = "Out";
-		N("Limit", typeof(Collider)).tag = "Limit";
+		Obj("Out", typeof(Collider)).tag = "Out";
+		Obj("Limit", typeof(Collider)).tag = "Limit";
 		Find("Out").collider.isTrigger = Find("Limit").collider.isTrigger = true;
 
-		N("ScoreText", typeof(TextMesh));
+		Obj("ScoreText", typeof(TextMesh));
 		for (int p = 1; p <= 2; p++)
 		{
-			N("P" + p + "Stars");
-			for (int i = 1; i <= 5; i++) N("P" + p + "Stars/p" + p + "_star" + i, typeof(MeshRenderer));
+			Obj("P" + p + "Stars");
+			for (int i = 1; i <= 5; i++) Obj("P" + p + "Stars/p" + p + "_star" + i, typeof(MeshRenderer));
 		}
-		N("Billboard1", typeof(MeshRenderer));
-		N("Billboard2", typeof(MeshRenderer));
+		Obj("Billboard1", typeof(MeshRenderer));
+		Obj("Billboard2", typeof(MeshRenderer));
 		A<CrowdScript>("Crowd").crowdsMaterial = new Material { name = "Crowds" };
-		N("Fireworks", typeof(ParticleSystem));
+		Obj("Fireworks", typeof(ParticleSystem));
 	}
 
 	static void Goal(string name, float x)
 	{
 		GoalScript g = A<GoalScript>(name);
 		g.transform.localPosition = new Vector3(x, 0, 0);
-		g.goalPostCenter = N(name + "/direk_orta").transform;
-		N(name + "/direk_orta/file", typeof(MeshRenderer));
-		g.goalPostLeft = N(name + "/PostLeft", typeof(Collider)).transform;
-		g.goalPostRight = N(name + "/PostRight", typeof(Collider)).transform;
+		g.goalPostCenter = Obj(name + "/direk_orta").transform;
+		Obj(name + "/direk_orta/file", typeof(MeshRenderer));
+		g.goalPostLeft = Obj(name + "/PostLeft", typeof(Collider)).transform;
+		g.goalPostRight = Obj(name + "/PostRight", typeof(Collider)).transform;
 		g.goalPostLeft.tag = g.goalPostRight.tag = "GoalPost";
-		N(name + "/Net", typeof(Collider)).tag = name;
-		g.shadow = N(name + "/Shadow", typeof(MeshFilter), typeof(MeshRenderer), typeof(GoalShadow)).GetComponent<GoalShadow>();
+		Obj(name + "/Net", typeof(Collider)).tag = name;
+		g.shadow = Obj(name + "/Shadow", typeof(MeshFilter), typeof(MeshRenderer), typeof(GoalShadow)).GetComponent<GoalShadow>();
 		g.shadow.GetComponent<MeshFilter>().mesh.vertices = new Vector3[8];
 	}
 
@@ -187,12 +166,6 @@ public static partial class Scenes
 		mp.roomList = Find("RoomsGui/RoomList");
 		mp.roomItem = Find("RoomsGui/RoomList/RoomItem");
 		mp.roomColors = new[] { Colors.gameYellow, Colors.gameOrange, Colors.purple, new Color(0.2f, 0.7f, 0.3f, 1), new Color(0.2f, 0.4f, 0.9f, 1) };
-
-		SceneTransition st = A<SceneTransition>("SceneTransition");
-		st.blackScreen = N("SceneTransition/BlackScreen", typeof(UIPanel));
-		st.blackScreenPanel = st.blackScreen.GetComponent<UIPanel>();
-		st.blackScreenPanel.alpha = 0;
-		st.loadingGui = Off(N("SceneTransition/Loading"));
 
 		MenuManager mm = A<MenuManager>("MenuManager");
 		mm.headerGui = Find("Header");

@@ -9,51 +9,51 @@ public static partial class Scenes
 	{
 		L("Header/Coins");
 		L("Header/Tickets");
-		N("Header/Profile");
+		Obj("Header/Profile");
 		Tex("Header/Profile/Photo");
 		L("Header/Profile/Label");
-		N("Header/Profile/Logout");
+		Obj("Header/Profile/Logout");
 		L("Header/Profile/StarLabel");
 
 		Objs("Footer/FreeOffers", "BtnRateUs", "BtnPlusOne", "BtnInvite", "BtnMoreGames", "BtnGameOffer", "Balloon");
 		Tex("Footer/FreeOffers/BtnGameOffer/Icon");
-		N("Footer/FreeOffers/BtnGameOffer/GameOfferId");
+		Obj("Footer/FreeOffers/BtnGameOffer/GameOfferId");
 		L("Footer/FreeOffers/Balloon/Label");
 
 		L("HomeGui/BestScore");
 		L("HomeGui/DailyScore");
 		L("HomeGui/Score");
-		foreach (string b in new[] { "BtnPlay", "BtnHome", "BtnStats", "BtnCups", "BtnBalls", "BallShow" }) N(b);
+		foreach (string b in new[] { "BtnPlay", "BtnHome", "BtnStats", "BtnCups", "BtnBalls", "BallShow" }) Obj(b);
 
-		N("BallButtons");
+		Obj("BallButtons");
 		L("BallButtons/Name");
 		Objs("BallButtons", "Premium", "BtnSelect", "BtnBuy", "BtnCoin", "LabelPlay");
 		L("BallButtons/BtnBuy/Label");
 		L("BallButtons/BtnCoin/Label");
 		L("BallButtons/TotalPlay");
-		N("BallButtons/LabelGoal");
+		Obj("BallButtons/LabelGoal");
 		L("BallButtons/TotalGoal");
 
 		Objs("Boxes", "Balloon", "BoxGift", "BoxVideo", "BoxRate", "BoxGame");
 		L("Boxes/Balloon/Label");
 		L("Boxes/BoxGame/Label");
 		Tex("Boxes/BoxGame/Icon");
-		N("Boxes/BoxGame/Id");
+		Obj("Boxes/BoxGame/Id");
 
-		Animation panel = N("PanelGui", typeof(Animation)).animation;
+		Animation panel = Obj("PanelGui", typeof(Animation)).animation;
 		AnimatedAlpha alpha = A<AnimatedAlpha>("PanelGui/Panel");
 		panel.AddClip(new AnimationClip("PanelOpen", () => alpha.alpha = 1));
 		panel.AddClip(new AnimationClip("PanelClose", () => alpha.alpha = 0));
 		S("PanelGui/Panel/BtnAchievements");
 		S("PanelGui/Panel/BtnLeaderboards");
-		N("PanelGui/BtnPanel");
+		Obj("PanelGui/BtnPanel");
 
-		Clips(N("Tutorial"), "TutorialSingle", "TutorialDuello");
+		Clips(Obj("Tutorial"), "TutorialSingle", "TutorialDuello");
 		Clips(L("Countdown").gameObject, "Countdown");
 
 		CupManager cm = A<CupManager>("CupManager");
-		cm.centerPos = N("CupManager/CupCenter").transform;
-		cm.cupList = N("CupManager/CupList").transform;
+		cm.centerPos = Obj("CupManager/CupCenter").transform;
+		cm.cupList = Obj("CupManager/CupList").transform;
 		cm.cups = Enumerable.Range(0, 11).Select(i => S("CupManager/CupList/Cup" + i)).ToArray();
 
 		L("GameGui/Message");
@@ -61,7 +61,7 @@ public static partial class Scenes
 		for (int p = 1; p <= 2; p++)
 		{
 			string pl = "GameGui/Player" + p;
-			N(pl + "/Shines");
+			Obj(pl + "/Shines");
 			S(pl + "/Frame");
 			L(pl + "/Name");
 			Tex(pl + "/Photo");
@@ -70,15 +70,15 @@ public static partial class Scenes
 			for (int i = 1; i <= 5; i++) S(pl + "/Star" + i);
 		}
 
-		N("PauseGui");
+		Obj("PauseGui");
 
 		L("RoomsGui/Message");
-		N("RoomsGui/RoomList", typeof(SpringPanel));
+		Obj("RoomsGui/RoomList", typeof(SpringPanel));
 		string room = "RoomsGui/RoomList/RoomItem";
-		N(room, typeof(UIButton)).tag = "RoomItem";
+		Obj(room, typeof(UIButton)).tag = "RoomItem";
 		foreach (string n in new[] { "title", "prize_coin", "prize_star", "online", "stars" }) L(room + "/" + n);
 		foreach (string n in new[] { "bg", "frame", "cup" }) S(room + "/" + n);
-		for (int i = 1; i <= 5; i++) N(room + "/star" + i);
+		for (int i = 1; i <= 5; i++) Obj(room + "/star" + i);
 		L(room + "/message/label");
 		L(room + "/locked/price");
 		L(room + "/locked/info");
@@ -101,7 +101,7 @@ public static partial class Scenes
 				photo.defaultPhoto = Blank("opponent");
 			}
 			string st = pl + "/P" + p + "MpStars";
-			StarsScript stars = N(st, typeof(StarsScript), typeof(Animation)).GetComponent<StarsScript>();
+			StarsScript stars = Obj(st, typeof(StarsScript), typeof(Animation)).GetComponent<StarsScript>();
 			Clips(stars.gameObject, "StarsIn" + p, "StarsOut" + p);
 			stars.playerNo = p;
 			stars.starLabel = L(st + "/StarLabel");
@@ -118,33 +118,33 @@ public static partial class Scenes
 		string sp = "StorePopup/Popup/";
 		store.tabToggles = new[] { "TabCoin", "TabFree", "TabTicket" }.Select(t => Toggle(sp + t, store.ListTab)).ToArray();
 		store.emptyLabel = L(sp + "EmptyLabel");
-		store.coinList = N(sp + "CoinList", typeof(UIGrid));
-		store.ticketList = N(sp + "TicketList", typeof(UIGrid));
+		store.coinList = Obj(sp + "CoinList", typeof(UIGrid));
+		store.ticketList = Obj(sp + "TicketList", typeof(UIGrid));
 		foreach (string pack in new[] { "coin", "ticket" })
 			for (int i = 1; i <= 3; i++)
 			{
 				string item = sp + (pack == "coin" ? "CoinList/" : "TicketList/") + pack + i;
-				N(item);
+				Obj(item);
 				L(item + "/value");
 				L(item + "/price");
-				N(item + "/" + pack + i + Sku, typeof(UIButton));
+				Obj(item + "/" + pack + i + Sku, typeof(UIButton));
 			}
-		store.freeList = N(sp + "FreeList");
+		store.freeList = Obj(sp + "FreeList");
 		foreach (string f in new[] { "RateUs", "WatchVideo", "GoogleLogin", "InviteFriends", "GooglePlusOne" }) L(sp + "FreeList/" + f + "/coins");
-		Off(N(sp + "FreeList/GameOffer"));
+		Off(Obj(sp + "FreeList/GameOffer"));
 		foreach (string n in new[] { "name", "url", "coins" }) L(sp + "FreeList/GameOffer/" + n);
 		Tex(sp + "FreeList/GameOffer/icon");
 
 		WheelManager wheel = Popup<WheelManager>("WheelPopup");
 		string wp = "WheelPopup/Popup/";
-		wheel.listParent = N(wp + "List").transform;
-		wheel.itemObj = Off(N(wp + "ItemTemplate"));
+		wheel.listParent = Obj(wp + "List").transform;
+		wheel.itemObj = Off(Obj(wp + "ItemTemplate"));
 		S(wp + "ItemTemplate/background");
 		S(wp + "ItemTemplate/icon");
 		L(wp + "ItemTemplate/value");
 		wheel.tickets = L(wp + "Tickets");
 		wheel.btnRotate = A<UIButton>(wp + "BtnRotate");
-		wheel.btnClose = N(wp + "BtnClose");
+		wheel.btnClose = Obj(wp + "BtnClose");
 		wheel.curve = Curve(0, 1);
 		wheel.prizeItems = new[]
 		{
@@ -178,8 +178,8 @@ public static partial class Scenes
 		settings.sounds = Toggle(gp + "Sounds", (go, v) => settings.SoundsOnChange(v));
 		settings.music = Toggle(gp + "Music", (go, v) => settings.MusiceOnChange(v));
 		settings.notifications = Toggle(gp + "Notifications", (go, v) => settings.NotificationsOnChange(v));
-		settings.langListBg = N(gp + "LangListBg");
-		settings.langList = N(gp + "LangList");
+		settings.langListBg = Obj(gp + "LangListBg");
+		settings.langList = Obj(gp + "LangList");
 		settings.langItem = Off(Toggle(gp + "LangItem", settings.BtnLanguageItem).gameObject);
 		settings.langItem.GetComponent<UIToggle>().group = 1;
 		L(gp + "LangItem/Label");
@@ -189,9 +189,9 @@ public static partial class Scenes
 		cont.timerSlider = S("ContinuePopup/Popup/Timer");
 
 		CupsList cups = Popup<CupsList>("CupsPopup");
-		cups.listObj = N("CupsPopup/Popup/List", typeof(SpringPanel));
+		cups.listObj = Obj("CupsPopup/Popup/List", typeof(SpringPanel));
 		cups.listSpring = cups.listObj.GetComponent<SpringPanel>();
-		cups.cupItem = Off(N("CupsPopup/Popup/CupItem"));
+		cups.cupItem = Off(Obj("CupsPopup/Popup/CupItem"));
 		S("CupsPopup/Popup/CupItem/Cup");
 		foreach (string n in new[] { "Score", "Prize", "Count" }) L("CupsPopup/Popup/CupItem/" + n);
 
@@ -210,7 +210,7 @@ public static partial class Scenes
 		find.prizeObjs = Enumerable.Range(0, 9).Select(i =>
 		{
 			string piece = fp + "Board/Piece" + i;
-			N(piece, typeof(UIButton));
+			Obj(piece, typeof(UIButton));
 			S(piece + "/Prize");
 			L(piece + "/Prize/value");
 			Clips(S(piece + "/spin").gameObject, "Spin");
@@ -236,8 +236,8 @@ public static partial class Scenes
 		word.letters = Enumerable.Range(0, 6).Select(i => L(wd + "Letter" + i)).ToArray();
 		word.cards = Enumerable.Range(0, 6).Select(i =>
 		{
-			GameObject card = N(wd + "card" + i, typeof(UIButton));
-			N(wd + "card" + i + "/pattern");
+			GameObject card = Obj(wd + "card" + i, typeof(UIButton));
+			Obj(wd + "card" + i + "/pattern");
 			L(wd + "card" + i + "/letter");
 			return card;
 		}).ToArray();
@@ -258,8 +258,8 @@ public static partial class Scenes
 		string gf = "GiftPopup/Popup/";
 		gift.tabToggles = new[] { "TabGift", "TabWish" }.Select(t => Toggle(gf + t, gift.ListTab)).ToArray();
 		gift.emptyLabel = L(gf + "EmptyLabel");
-		gift.giftList = N(gf + "GiftList");
-		gift.wishList = N(gf + "WishList");
+		gift.giftList = Obj(gf + "GiftList");
+		gift.wishList = Obj(gf + "WishList");
 		gift.giftItem = GiftRow(gf + "GiftList/item");
 		gift.wishItem = GiftRow(gf + "WishList/item");
 		gift.defaultPhoto = Blank("photo");
@@ -270,7 +270,7 @@ public static partial class Scenes
 
 	static GameObject GiftRow(string path)
 	{
-		GameObject row = Off(N(path));
+		GameObject row = Off(Obj(path));
 		L(path + "/name");
 		S(path + "/icon");
 		L(path + "/label");
