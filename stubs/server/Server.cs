@@ -165,7 +165,6 @@ class Server : IDisposable
 	{
 		var data = JsonConvert.DeserializeObject<MultiplayerData>(Read("multiplayer.json"));
 		int user = Int(form["user_id"]), room = Int(form["room_id"]);
-		seen[user] = DateTime.UtcNow;
 		if (form["version"] != null && Int(form["version"]) < data.minVersion)
 			return "game_update";
 		if (data.closed)
@@ -173,6 +172,7 @@ class Server : IDisposable
 		switch (form["cmd"])
 		{
 			case "ping":
+				seen[user] = DateTime.UtcNow;
 				return "pong";
 			case "room_list":
 				JArray rooms = JArray.Parse(Read("rooms.json"));
