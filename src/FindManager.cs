@@ -167,16 +167,16 @@ public class FindManager : MonoBehaviour {
         GetChild.Object(obj, "spin").animation.Stop();
         GetChild.Object(obj, "Prize").SetActive(true);
 
-        // On the drawn items percent now counts how often each was revealed, because
-        // ChooseWinningPiece set it to 0.
+        // On the drawn copies percent counts how often each was revealed; ChooseWinningPiece
+        // leaves it at 0.
         sessionPrizes[currentPrize].percent++;
         if (sessionPrizes[currentPrize].percent == 3)
         {
             yield return new WaitForSeconds(1);
             PrizeBox.ins.Show(sessionPrizes[currentPrize], true);
+            GarnodorTools.Analytics.LogEvent("Bonus Oyunlar", "Bul Kazan", sessionPrizes[currentPrize].prizeType.ToString());
             // A new board is dealt after the win, and the player pays again for the next tap.
             Init();
-            GarnodorTools.Analytics.LogEvent("Bonus Oyunlar", "Bul Kazan", sessionPrizes[currentPrize].prizeType.ToString());
         }
         rotating = false;
     }
@@ -207,12 +207,10 @@ public class FindManager : MonoBehaviour {
                 index = UnityEngine.Random.Range(0, source.Count);
             
             // Prizes are kept unique by id.
-            while (ret.Exists(item => item.id == source[index].id))
+            while (ret.Exists(item => item.id == source[index].id) || source[index].prizeType == PrizeTypes.FreeBall && BallController.ins.balls[source[index].ball].available)
                 index = UnityEngine.Random.Range(0, source.Count);
 
-            source[index].percent = 0;
-            
-            ret.Add(source[index]);
+            ret.Add(new WheelItem { prizeType = source[index].prizeType, prize = source[index].prize, ball = source[index].ball, id = source[index].id });
         }
         return ret;
     }
