@@ -151,7 +151,7 @@ public static partial class Scenes
 			new WheelItem { prizeType = PrizeTypes.Coin, prize = 100, percent = 25 },
 			new WheelItem { prizeType = PrizeTypes.Ticket, prize = 1, percent = 20 },
 			new WheelItem { prizeType = PrizeTypes.Coin, prize = 250, percent = 20 },
-			new WheelItem { prizeType = PrizeTypes.PrizeWheel, percent = 10 },
+			new WheelItem { prizeType = PrizeTypes.PrizeWheel, percent = 0 },
 			new WheelItem { prizeType = PrizeTypes.Coin, prize = 500, percent = 10 },
 			new WheelItem { prizeType = PrizeTypes.Ticket, prize = 3, percent = 8 },
 			new WheelItem { prizeType = PrizeTypes.FreeBall, ball = 5, percent = 5 },
@@ -228,6 +228,7 @@ public static partial class Scenes
 		};
 
 		WordManager word = Popup<WordManager>("WordPopup");
+		word.transform.localScale = Vector3.one * (2f / 720);
 		string wd = "WordPopup/Popup/";
 		word.tickets = L(wd + "Tickets");
 		word.label = L(wd + "Label");
