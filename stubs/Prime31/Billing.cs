@@ -1,5 +1,5 @@
 // Stand-in for Prime31's in-app billing (IAP, GoogleIAB): no products, nothing to restore, and every purchase
-// answers unpaid unless a test sets IAP.paidForTests.
+// answers unpaid.
 using System;
 using System.Collections.Generic;
 
@@ -16,8 +16,6 @@ public class GooglePurchase {
 }
 
 public static class IAP {
-	public static bool paidForTests;
-
 	public static List<GooglePurchase> androidPurchasedItems {
 		get { return new List<GooglePurchase>(); }
 	}
@@ -29,7 +27,7 @@ public static class IAP {
 	}
 
 	public static void purchaseConsumableProduct(string productId, Action<bool, string> completionHandler) {
-		completionHandler(paidForTests, paidForTests ? string.Empty : "billing unavailable: not paid");
+		completionHandler(false, "billing unavailable: not paid");
 	}
 }
 

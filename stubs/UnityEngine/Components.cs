@@ -11,8 +11,7 @@ namespace UnityEngine
 		public Vector3 velocity, angularVelocity;
 		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
 		public void MovePosition(Vector3 position) { transform.position = position; }
-		public void AddForce(Vector3 force) { velocity += force; }
-		public void AddForce(float x, float y, float z) { AddForce(new Vector3(x, y, z)); }
+		public void AddForce(float x, float y, float z) { velocity += new Vector3(x, y, z); }
 	}
 
 	public class Collider : Component { public bool isTrigger; }
