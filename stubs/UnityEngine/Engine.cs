@@ -28,10 +28,10 @@ namespace UnityEngine
 
 		public static void RegisterScene(string name, Action build) { scenes[name] = build; }
 
-		/// <summary>Forgets every object, timer and setting of a run, so that a test starts from a fresh process state.</summary>
+		/// <summary>Destroys every object (OnDisable runs, as when a player quits) and forgets the timers and settings of a run, so that a test starts afresh.</summary>
 		public static void Reset()
 		{
-			foreach (GameObject go in objects) { go.destroyed = true; foreach (Component c in go.components) c.destroyed = true; }
+			foreach (GameObject go in objects.ToArray()) if (go && go.transform.parent == null) DestroyNow(go);
 			objects.Clear(); behaviours.Clear(); invokes.Clear(); coroutines.Clear(); destroyQueue.Clear();
 			pendingLevel = null; pendingOperation = null; quit = false; frames = 0;
 			Time.time = Time.realtimeSinceStartup = Time.deltaTime = 0; Time.timeScale = 1;
