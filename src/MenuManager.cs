@@ -320,6 +320,12 @@ public class MenuManager : MonoBehaviour {
 		if(WheelManager.ins.popupState) {
 			WheelManager.ins.RefreshTickets();
 		}
+		if(FindManager.ins.popupState) {
+			FindManager.ins.RefreshTickets();
+		}
+		if(WordManager.ins.popupState) {
+			WordManager.ins.RefreshTickets();
+		}
 	}
 	
 	public void GotoBall(int id) {

@@ -79,9 +79,11 @@ public class BonusGames
 		UserPrefs.SetBool("BALL_A", true);
 		var cmds = new List<string> { "wait 2", "call BonusGamesManager Show", "wait 1", "call BonusGamesManager BtnBonusWord", "wait 1", "show WordPopup/Popup/PrizeLabel" };
 		for (int i = 0; i < 20; i++) cmds.AddRange(new[] { "call WordManager BtnCard WordPopup/Popup/card" + i % 6, "wait 5" });
+		cmds.Insert(8, "show WordPopup/Popup/Tickets");
 		cmds.AddRange(new[] { "call WordManager BtnCard WordPopup/Popup/card0", "wait 0.5", "show MessageBox/Popup/Text", "call MessageBox Ok", "wait 1", "show StorePopup/Popup/TicketList" });
 		string o = h.Run(cmds.ToArray());
 		Assert.Contains("\"20,000", HostRun.Shown(o, "WordPopup/Popup/PrizeLabel"));
+		Assert.Contains("Tickets label=\"[5bac2f]®[-]19\"", HostRun.Shown(o, "WordPopup/Popup/Tickets"));
 		Assert.Contains("[analytics] event Ödül Çarkı / Coin / 20000", o);
 		Assert.Contains("no tickets left", HostRun.Shown(o, "MessageBox/Popup/Text"));
 		Assert.DoesNotContain("[off]", HostRun.Shown(o, "StorePopup/Popup/TicketList").Split('\n')[0]);
