@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -6,16 +5,10 @@ using Xunit;
 
 public class BonusGames
 {
-	static void Prefs(string file)
-	{
-		Environment.SetEnvironmentVariable("PLAYERPREFS", file);
-		Engine.Reset();
-	}
-
 	static HostRun WithTickets(int n)
 	{
 		var h = new HostRun();
-		Prefs(h.prefs);
+		h.Prefs();
 		MainManager.playerTicket = n;
 		return h;
 	}
@@ -36,7 +29,7 @@ public class BonusGames
 			"call WheelManager Close", "wait 10.5", "show WheelPopup", "show PrizePopup/Popup/Msg");
 		Assert.StartsWith("WheelPopup alpha=1 anim=PopupOpen", HostRun.Shown(o, "WheelPopup"));
 		string msg = HostRun.Shown(o, "PrizePopup/Popup/Msg");
-		Prefs(h.prefs);
+		h.Prefs();
 		int won = msg.Contains("[off]") ? 0 : int.Parse(msg.Split('"')[1].Split('[')[0]);
 		Assert.Equal(msg.Contains("©") ? won : 0, MainManager.playerCoin);
 		Assert.Equal(msg.Contains("®") ? won : 0, MainManager.playerTicket);
@@ -87,7 +80,7 @@ public class BonusGames
 		Assert.Contains("[analytics] event Ödül Çarkı / Coin / 20000", o);
 		Assert.Contains("no tickets left", HostRun.Shown(o, "MessageBox/Popup/Text"));
 		Assert.DoesNotContain("[off]", HostRun.Shown(o, "StorePopup/Popup/TicketList").Split('\n')[0]);
-		Prefs(h.prefs);
+		h.Prefs();
 		Assert.Equal(0, MainManager.playerTicket);
 		Assert.Equal(0, MainManager.playerCoin % 5000);
 		Assert.True(MainManager.playerCoin >= 20000);

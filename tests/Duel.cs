@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -55,8 +53,7 @@ public class Duel
 	[Fact]
 	public void SameSeedGivesBothGoalsTheSameCurves()
 	{
-		Environment.SetEnvironmentVariable("PLAYERPREFS", Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json"));
-		Engine.Reset();
+		new HostRun().Prefs();
 		Engine.RegisterScene("Splash", Scenes.Splash);
 		Engine.RegisterScene("Menu", Scenes.Menu);
 		Engine.LoadLevel("Splash");

@@ -11,6 +11,14 @@ public class HostRun
 	public readonly string prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".json");
 	public readonly Dictionary<string, string> env = new Dictionary<string, string>();
 
+	/// <summary>Points this process's PlayerPrefs at this device's file, to set up or read its stored values in-process.</summary>
+	public HostRun Prefs()
+	{
+		Environment.SetEnvironmentVariable("PLAYERPREFS", prefs);
+		UnityEngine.Engine.Reset();
+		return this;
+	}
+
 	public string Run(params string[] commands)
 	{
 		var psi = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Host.dll"))

@@ -11,12 +11,6 @@ public class SinglePlayer
 	static string[] Game(int goals, params string[] after) =>
 		new[] { "call MenuManager BtnPlay", "call GameManager TouchArea" }.Concat(Goals(goals)).Concat(after).ToArray();
 
-	static void Prefs(string file)
-	{
-		Environment.SetEnvironmentVariable("PLAYERPREFS", file);
-		Engine.Reset();
-	}
-
 	[Fact]
 	public void GoalsThenGameOverKeepBestPayCupsAndSaveStats()
 	{
@@ -49,7 +43,7 @@ public class SinglePlayer
 	public void ContinueBoxTakesTicketsThenAsksThenCountsDown()
 	{
 		var h = new HostRun();
-		Prefs(h.prefs);
+		h.Prefs();
 		MainManager.playerTicket = 6;
 		string o = h.Run(new[] { "wait 2" }.Concat(Game(10, "trigger BallController Out", "show ContinuePopup", "call ContinueBox BtnYes", "pref PlayerTicket",
 			"call GameManager TouchArea", "collide BallController GoalRight", "show ScoreText", "trigger BallController Out", "show ContinuePopup",
@@ -102,7 +96,7 @@ public class SinglePlayer
 	[Fact]
 	public void CupPrizeFollowsTableThenGrows()
 	{
-		Prefs(new HostRun().prefs);
+		new HostRun().Prefs();
 		var mm = new GameObject().AddComponent<MenuManager>();
 		Assert.Equal(new[] { 0, 100, 400, 5000, 5250, 5500 }, new[] { -1, 0, 1, 10, 11, 12 }.Select(mm.GetCupPrize));
 	}
@@ -110,7 +104,7 @@ public class SinglePlayer
 	[Fact]
 	public void StatsShiftOnNewDayKeepDailyBestAndAverage()
 	{
-		Prefs(new HostRun().prefs);
+		new HostRun().Prefs();
 		var st = new GameObject().AddComponent<StatsManager>();
 		st.bars = new UISlider[11];
 		Assert.Equal(0, st.GetAverageScore());

@@ -7,13 +7,6 @@ public class Store
 {
 	const string Start = "wait 2";
 
-	static void SeedPrefs(HostRun h, Action seed)
-	{
-		Environment.SetEnvironmentVariable("PLAYERPREFS", h.prefs);
-		Engine.Reset();
-		seed();
-	}
-
 	[Fact]
 	public void StoreShowsPacksAndRefusesUnpaidPurchase()
 	{
@@ -56,7 +49,9 @@ public class Store
 	public void BallBoughtWithCoinsOrRefusedWithTooFew()
 	{
 		var h = new HostRun();
-		SeedPrefs(h, () => { UserPrefs.SetInt("PlayerCoin", 600); UserPrefs.SetInt("UnlockedBall", 2); });
+		h.Prefs();
+		UserPrefs.SetInt("PlayerCoin", 600);
+		UserPrefs.SetInt("UnlockedBall", 2);
 		string o = h.Run(Start, "call MenuManager BtnGoogleLogin", "call MenuManager BtnBalls", "call MenuManager BtnNext",
 			"call MenuManager BtnBallCoin", "show Header/Coins", "show BallButtons/BtnSelect", "call MenuManager BtnAchievements",
 			"call MenuManager BtnNext", "call MenuManager BtnBallCoin", "show MessageBox/Popup/Text", "call MessageBox BtnOk", "wait 1",
@@ -78,7 +73,7 @@ public class Store
 		var h = new HostRun();
 		using (h.Server())
 		{
-			SeedPrefs(h, () => { });
+			h.Prefs();
 			Environment.SetEnvironmentVariable("WWW_HOSTS", h.env["WWW_HOSTS"]);
 			Environment.SetEnvironmentVariable("INSTALLED_APPS", null);
 			MainManager.rateShow = 0;
