@@ -202,11 +202,7 @@ public class FindManager : MonoBehaviour {
         for (int i = 0; i < count; i++)
         {
             int index = UnityEngine.Random.Range(0, source.Count);
-            // Free balls the player already owns are redrawn.
-            while (source[index].prizeType == PrizeTypes.FreeBall && BallController.ins.balls[source[index].ball].available)
-                index = UnityEngine.Random.Range(0, source.Count);
-            
-            // Prizes are kept unique by id.
+            // Prizes are kept unique by id, and free balls the player already owns are redrawn.
             while (ret.Exists(item => item.id == source[index].id) || source[index].prizeType == PrizeTypes.FreeBall && BallController.ins.balls[source[index].ball].available)
                 index = UnityEngine.Random.Range(0, source.Count);
 
