@@ -26,10 +26,10 @@ namespace Prime31 {
 		const string signedInKey = "_pgs_signed_in";
 		static bool signedIn;
 
-		public static readonly Dictionary<string, long> scores = new Dictionary<string, long>();
-		public static readonly List<string> unlockedAchievements = new List<string>();
-		public static readonly Dictionary<string, long> achievementSteps = new Dictionary<string, long>();
-		public static readonly Dictionary<string, long> events = new Dictionary<string, long>();
+		static readonly Dictionary<string, long> scores = new Dictionary<string, long>();
+		static readonly List<string> unlockedAchievements = new List<string>();
+		static readonly Dictionary<string, long> achievementSteps = new Dictionary<string, long>();
+		static readonly Dictionary<string, long> events = new Dictionary<string, long>();
 
 		public static void init(string clientId, bool requestAppStateScope, bool fetchMetadataAfterAuthentication, bool pauseUnityWhileShowingFullScreenViews) {}
 
