@@ -1009,13 +1009,13 @@ public class MenuManager : MonoBehaviour {
 		int unlockedBall = UserPrefs.GetInt("UnlockedBall",0) + 1;
 		UserPrefs.SetInt("UnlockedBall",unlockedBall);
 		if(unlockedBall >= 3) {
-			PlayCenter.unlockAchievement("YOUR_ACHIEVEMENT_ID_3_BALLS");
+			PlayCenter.unlockAchievement(Achievements.KOLLEKSIYONCU_BRONZ);
 		}
 		if(unlockedBall >= 5) {
-			PlayCenter.unlockAchievement("YOUR_ACHIEVEMENT_ID_5_BALLS");
+			PlayCenter.unlockAchievement(Achievements.KOLLEKSIYONCU_GUMUS);
 		}
 		if(unlockedBall >= 10) {
-			PlayCenter.unlockAchievement("YOUR_ACHIEVEMENT_ID_10_BALLS");
+			PlayCenter.unlockAchievement(Achievements.KOLLEKSIYONCU_ALTIN);
 		}
 	}
 	

@@ -88,17 +88,17 @@ public class StatsManager : MonoBehaviour
 		// play services
 		PlayCenter.SubmitScore(Leaderboards.Goals, score);
 		if(score >= 15)
-			PlayCenter.unlockAchievement("ACHIEVEMENT_ID_1_PLACEHOLDER");
+			PlayCenter.unlockAchievement(Achievements.GOLCU);
 		if(score >= 30)
-			PlayCenter.unlockAchievement("ACHIEVEMENT_ID_2_PLACEHOLDER");
+			PlayCenter.unlockAchievement(Achievements.GOL_KRALI);
 		if(score >= 50)
-			PlayCenter.unlockAchievement("ACHIEVEMENT_ID_3_PLACEHOLDER");
+			PlayCenter.unlockAchievement(Achievements.GOL_SAMPIYONU);
 		if(total >= 25)
-			PlayCenter.unlockAchievement("ACHIEVEMENT_ID_4_PLACEHOLDER");
+			PlayCenter.unlockAchievement(Achievements.FUTBOL_HAYRANI);
 		if(total >= 50)
-			PlayCenter.unlockAchievement("ACHIEVEMENT_ID_5_PLACEHOLDER");
+			PlayCenter.unlockAchievement(Achievements.FUTBOL_DELISI);
 		if(total >= 100)
-			PlayCenter.unlockAchievement("ACHIEVEMENT_ID_6_PLACEHOLDER");
+			PlayCenter.unlockAchievement(Achievements.FUTBOL_BAGIMLISI);
 	}
 	
 	public int GetHighScore()

@@ -10,6 +10,8 @@ public class HostRun
 {
 	public readonly string prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".json");
 	public readonly Dictionary<string, string> env = new Dictionary<string, string>();
+	/// <summary>The server stand-in's state folder, once Server() has started it.</summary>
+	public string state;
 
 	/// <summary>Points this process's PlayerPrefs at this device's file, to set up or read its stored values in-process.</summary>
 	public HostRun Prefs()
@@ -55,6 +57,7 @@ public class HostRun
 		int port = ((IPEndPoint)l.LocalEndpoint).Port;
 		l.Stop();
 		env["WWW_HOSTS"] = "api.example=127.0.0.1:" + port + ",sync.example=127.0.0.1:" + port;
-		return ServerHost.Start(port, Path.Combine(Path.GetTempPath(), "state-" + Guid.NewGuid().ToString("N")), dataDir);
+		state = Path.Combine(Path.GetTempPath(), "state-" + Guid.NewGuid().ToString("N"));
+		return ServerHost.Start(port, state, dataDir);
 	}
 }

@@ -81,16 +81,22 @@ public class PlayGames
 	}
 
 	[Fact]
-	public void PanelLeaderboardSignsInThenShowsTheGamesScore()
+	public void PanelLeaderboardSignsInThenShowsTheGamesScoreAlsoAfterARestart()
 	{
 		HostRun h = Player();
-		string o = h.Run("wait 2", "call MenuManager BtnPanel", "show PanelGui/Panel", "call MenuManager BtnLeaderBoard", "show PanelGui/Panel",
-			"show Header/Profile", "call MenuManager BtnPlay", "wait 3", "collide BallController GoalRight", "wait 1",
-			"trigger BallController Out", "wait 6", "call MenuManager BtnLeaderBoard");
-		Assert.Contains("Panel alpha=1", HostRun.Shown(o, "PanelGui/Panel"));
-		Assert.Contains("Panel alpha=0", HostRun.Shown(o, "PanelGui/Panel", 1));
-		Assert.Contains("Label label=\"Ayse\"", HostRun.Shown(o, "Header/Profile"));
-		Assert.Equal(2, o.Split("[pgs] leaderboard").Length);
-		Assert.Contains("[pgs] leaderboard YOUR_LEADERBOARD_ID: 1\n", o);
+		using (h.Server())
+		{
+			string o = h.Run("wait 2", "call MenuManager BtnPanel", "show PanelGui/Panel", "call MenuManager BtnLeaderBoard", "show PanelGui/Panel",
+				"show Header/Profile", "call MenuManager BtnPlay", "wait 3", "collide BallController GoalRight", "wait 1",
+				"trigger BallController Out", "wait 6", "call MenuManager BtnLeaderBoard");
+			Assert.Contains("Panel alpha=1", HostRun.Shown(o, "PanelGui/Panel"));
+			Assert.Contains("Panel alpha=0", HostRun.Shown(o, "PanelGui/Panel", 1));
+			Assert.Contains("Label label=\"Ayse\"", HostRun.Shown(o, "Header/Profile"));
+			Assert.Equal(2, o.Split("[pgs] leaderboard").Length);
+			Assert.Contains("[pgs] leaderboard YOUR_LEADERBOARD_ID: 1\n", o);
+			h.Run("wait 3");
+			Assert.Contains("\"name\":\"Ayse\"", File.ReadAllText(Path.Combine(h.state, "state.json")));
+			Assert.Contains("[pgs] leaderboard YOUR_LEADERBOARD_ID: 1\n", h.Run("wait 1", "call MenuManager BtnLeaderBoard"));
+		}
 	}
 }

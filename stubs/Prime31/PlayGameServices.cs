@@ -1,8 +1,10 @@
 // Stand-in for Prime31's Google Play Games plugin: one local player; sign-in is remembered in PlayerPrefs;
-// scores, achievements and events are kept in memory and shown as [pgs] lines.
+// a silent sign-in with the remembered account answers on the next frame, as the plugin answers from its own callback;
+// scores, achievements and events are kept in PlayerPrefs and shown as [pgs] lines.
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Newtonsoft.Json;
 using UnityEngine;
 
 namespace Prime31 {
@@ -23,13 +25,19 @@ namespace Prime31 {
 	}
 
 	public static class PlayGameServices {
-		const string signedInKey = "_pgs_signed_in";
+		const string signedInKey = "_pgs_signed_in", recordsKey = "_pgs_records";
 		static bool signedIn;
 
-		static readonly Dictionary<string, long> scores = new Dictionary<string, long>();
-		static readonly List<string> unlockedAchievements = new List<string>();
-		static readonly Dictionary<string, long> achievementSteps = new Dictionary<string, long>();
-		static readonly Dictionary<string, long> events = new Dictionary<string, long>();
+		class Records {
+			public Dictionary<string, long> scores = new Dictionary<string, long>();
+			public List<string> unlockedAchievements = new List<string>();
+			public Dictionary<string, long> achievementSteps = new Dictionary<string, long>();
+			public Dictionary<string, long> events = new Dictionary<string, long>();
+		}
+
+		static Records Load() { return JsonConvert.DeserializeObject<Records>(PlayerPrefs.GetString(recordsKey)) ?? new Records(); }
+
+		static void Save(Records records) { PlayerPrefs.SetString(recordsKey, JsonConvert.SerializeObject(records)); }
 
 		public static void init(string clientId, bool requestAppStateScope, bool fetchMetadataAfterAuthentication, bool pauseUnityWhileShowingFullScreenViews) {}
 
@@ -40,12 +48,11 @@ namespace Prime31 {
 		}
 
 		public static void attemptSilentAuthentication() {
-			if (PlayerPrefs.HasKey(signedInKey)) {
-				signedIn = true;
-				GPGManager.Succeeded(getLocalPlayerInfo().playerId);
-			} else {
-				GPGManager.Failed("not signed in on this device");
-			}
+			signedIn = PlayerPrefs.HasKey(signedInKey);
+			if (signedIn)
+				Engine.NextFrame(() => GPGManager.Succeeded(getLocalPlayerInfo().playerId));
+			else
+				Engine.NextFrame(() => GPGManager.Failed("not signed in on this device"));
 		}
 
 		public static void signOut() {
@@ -66,38 +73,50 @@ namespace Prime31 {
 		}
 
 		public static void submitScore(string leaderboardId, long score, string scoreTag) {
-			if (signedIn && (!scores.ContainsKey(leaderboardId) || scores[leaderboardId] < score))
-				scores[leaderboardId] = score;
+			Records r = Load();
+			if (signedIn && (!r.scores.ContainsKey(leaderboardId) || r.scores[leaderboardId] < score)) {
+				r.scores[leaderboardId] = score;
+				Save(r);
+			}
 		}
 
 		public static void unlockAchievement(string achievementId, bool showsCompletionNotification) {
-			if (signedIn && !unlockedAchievements.Contains(achievementId))
-				unlockedAchievements.Add(achievementId);
+			Records r = Load();
+			if (signedIn && !r.unlockedAchievements.Contains(achievementId)) {
+				r.unlockedAchievements.Add(achievementId);
+				Save(r);
+			}
 		}
 
 		public static void incrementAchievement(string achievementId, int numSteps) {
-			Add(achievementSteps, achievementId, numSteps);
+			Records r = Load();
+			Add(r, r.achievementSteps, achievementId, numSteps);
 		}
 
 		public static void incrementEvent(string eventId, int steps) {
-			Add(events, eventId, steps);
+			Records r = Load();
+			Add(r, r.events, eventId, steps);
 		}
 
 		public static void showAchievements() {
-			Console.WriteLine("[pgs] achievements unlocked: " + string.Join(", ", unlockedAchievements) + "; steps: " + Join(achievementSteps));
+			Records r = Load();
+			Console.WriteLine("[pgs] achievements unlocked: " + string.Join(", ", r.unlockedAchievements) + "; steps: " + Join(r.achievementSteps));
 		}
 
 		public static void showLeaderboards() {
-			Console.WriteLine("[pgs] leaderboards: " + Join(scores));
+			Console.WriteLine("[pgs] leaderboards: " + Join(Load().scores));
 		}
 
 		public static void showLeaderboard(string leaderboardId) {
-			Console.WriteLine("[pgs] leaderboard " + leaderboardId + ": " + (scores.ContainsKey(leaderboardId) ? scores[leaderboardId].ToString() : "no score"));
+			Records r = Load();
+			Console.WriteLine("[pgs] leaderboard " + leaderboardId + ": " + (r.scores.ContainsKey(leaderboardId) ? r.scores[leaderboardId].ToString() : "no score"));
 		}
 
-		static void Add(Dictionary<string, long> record, string id, int n) {
-			if (signedIn)
+		static void Add(Records r, Dictionary<string, long> record, string id, int n) {
+			if (signedIn) {
 				record[id] = (record.ContainsKey(id) ? record[id] : 0) + n;
+				Save(r);
+			}
 		}
 
 		static string Join(Dictionary<string, long> record) {

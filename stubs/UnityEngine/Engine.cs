@@ -17,6 +17,7 @@ namespace UnityEngine
 		internal static List<Pending> invokes = new List<Pending>();
 		internal static List<Coroutine> coroutines = new List<Coroutine>();
 		internal static List<Object> destroyQueue = new List<Object>();
+		static List<Action> nextFrame = new List<Action>();
 		internal static bool loading;
 		static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
 		static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
@@ -32,7 +33,7 @@ namespace UnityEngine
 		public static void Reset()
 		{
 			foreach (GameObject go in objects.ToArray()) if (go && go.transform.parent == null) DestroyNow(go);
-			objects.Clear(); behaviours.Clear(); invokes.Clear(); coroutines.Clear(); destroyQueue.Clear();
+			objects.Clear(); behaviours.Clear(); invokes.Clear(); coroutines.Clear(); destroyQueue.Clear(); nextFrame.Clear();
 			pendingLevel = null; pendingOperation = null; quit = false; frames = 0;
 			Time.time = Time.realtimeSinceStartup = Time.deltaTime = 0; Time.timeScale = 1;
 			Application.loadedLevelName = null; Input.Clear();
@@ -41,12 +42,19 @@ namespace UnityEngine
 
 		public static void LoadLevel(string name) { LoadNow(name); }
 
+		/// <summary>Runs an outside service's answer at the start of the next frame, as a plugin's callback comes after the call.</summary>
+		internal static void NextFrame(Action answer) { nextFrame.Add(answer); }
+
 		public static void Frame()
 		{
 			frames++;
 			Time.deltaTime = step * Time.timeScale;
 			Time.time += Time.deltaTime;
 			Time.realtimeSinceStartup += step;
+			List<Action> answers = nextFrame;
+			nextFrame = new List<Action>();
+			foreach (Action answer in answers)
+				try { answer(); } catch (Exception e) { Report(e); }
 			foreach (MonoBehaviour mb in behaviours.ToArray())
 				if (mb.awoken && !mb.started && Live(mb))
 				{
