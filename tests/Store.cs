@@ -58,7 +58,7 @@ public class Store
 			"show StorePopup/Popup/CoinList", "show Header/Coins");
 		Assert.Contains("Coins label=\"100[FED518]", HostRun.Shown(o, "Header/Coins"));
 		Assert.Equal("BtnSelect\n", HostRun.Shown(o, "BallButtons/BtnSelect"));
-		Assert.Contains("[pgs] achievements unlocked: YOUR_ACHIEVEMENT_ID_3_BALLS;", o);
+		Assert.Contains("[pgs] achievements unlocked: " + Achievements.KOLLEKSIYONCU_BRONZ + ";", o);
 		Assert.Contains("not have enough coins", HostRun.Shown(o, "MessageBox/Popup/Text"));
 		Assert.Equal("CoinList\n", HostRun.Shown(o, "StorePopup/Popup/CoinList").Split("  ")[0]);
 		Assert.Contains("Coins label=\"100[FED518]", HostRun.Shown(o, "Header/Coins", 1));
