@@ -9,7 +9,8 @@ public class ContinueBox : MonoBehaviour
 	public bool popupState = false;
 
 	private Animator anim;
-	private int continueCount = 0;
+	[HideInInspector]
+	public int continueCount = 0;
 	private int ticketCount = 0;
 	private static System.Action hk;
 

@@ -28,7 +28,7 @@ public static class MainManager
 	
 	public static int playerLevel {
 		get { return UserPrefs.GetInt("PlayerLevel", 0); }
-		set { UserPrefs.SetInt("PlayerLevel", value); }
+		set { UserPrefs.SetInt("PlayerLevel", System.Math.Max(0, value)); }
 	}
 	
 	public static void AddBallStats(int ball, int score)

@@ -692,6 +692,7 @@ public class MenuManager : MonoBehaviour {
 	
 	public void PlayGame() {
 		MainManager.launchCount++;
+		continueBox.continueCount = 0;
 		ResetGame();
 		ChangePage(Pages.Game);
 		GameManager.ins.Cheer();

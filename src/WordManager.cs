@@ -297,12 +297,15 @@ public class WordManager : MonoBehaviour
         {
             cardLetterTransform.position = Vector3.MoveTowards(cardLetterTransform.position, letterTransform.position, Time.deltaTime * 2);
             cardLetterTransform.localScale = Vector3.MoveTowards(cardLetterTransform.localScale, new Vector3(0.4f, 0.4f, 0.4f), Time.deltaTime * 3);
-            // Closing the popup aborts the flight, so the letter is not marked found and cards
-            // stay unreset until the next reveal.
+            // Closing the popup aborts the flight, so the letter is not marked found and the
+            // cards are dealt again.
             if (popupState)
                 yield return new WaitForEndOfFrame();
             else
+            {
+                InitCards();
                 yield break;
+            }
         }
         cardLetterTransform.gameObject.SetActive(false);
         // Saved only after the letter lands, so an aborted animation awards nothing.

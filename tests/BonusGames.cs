@@ -87,6 +87,24 @@ public class BonusGames
 	}
 
 	[Fact]
+	public void WordGameClosedWhileALetterFliesDealsTheCardsAgain()
+	{
+		Menu(2);
+		WordManager w = WordManager.ins;
+		w.Show();
+		w.BtnCard(w.cards[0]);
+		Transform letter = GetChild.Object(w.cards[0], "letter").transform;
+		for (int i = 0; i < 500 && letter.localScale == Vector3.one; i++)
+			Engine.Frame();
+		w.Close();
+		Engine.Run(1);
+		Assert.Equal(Vector3.one, letter.localScale);
+		w.Show();
+		w.BtnCard(w.cards[1]);
+		Assert.Equal(0, MainManager.playerTicket);
+	}
+
+	[Fact]
 	public void DrawsSkipWeightZeroAndOwnedFreeBalls()
 	{
 		Menu(0);

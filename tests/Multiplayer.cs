@@ -58,10 +58,13 @@ public class Multiplayer
 			Edit(data, NoRecordedRounds);
 			var b = new HostRun();
 			b.env["WWW_HOSTS"] = a.env["WWW_HOSTS"];
-			o = b.Run(Enter.Concat(new[] { "wait 2.1", "call MenuManager HideTutorial", "wait 3.5", "show GameGui/Message" }).ToArray());
+			o = b.Run(Enter.Concat(new[] { "wait 2.1", "call MenuManager HideTutorial", "wait 3.5", "show GameGui/Message", "wait 3", "key escape", "call MessageBox BtnOk", "wait 2",
+				"pref PlayerLevel", "call MenuManager BtnPlayMulti", "wait 1", "show RoomsGui/RoomList/0" }).ToArray());
 			Assert.Contains("online label=\"1\"", HostRun.Shown(o, "RoomsGui/RoomList"));
 			Assert.Contains("Name label=\"Player\"", HostRun.Shown(o, "MultiGui/Player2"));
 			Assert.Contains("Winner\\nPlayer", HostRun.Shown(o, "GameGui/Message"));
+			Assert.Contains("PlayerLevel = 0\n", o);
+			Assert.Contains("message [off]", HostRun.Shown(o, "RoomsGui/RoomList/0"));
 		}
 	}
 

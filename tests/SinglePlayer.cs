@@ -32,7 +32,7 @@ public class SinglePlayer
 		Assert.Contains("Prize label=\"[FED518]©[-]100\"\n        Count label=\"\"", cups);
 		Assert.Contains("[analytics] event Oyun / Bitti / 3", o);
 		Assert.Contains("BestScore label=\"16\"\n  DailyScore label=\"16\"", HostRun.Shown(o, "HomeGui", 1));
-		Assert.Contains("[pgs] achievements unlocked: ACHIEVEMENT_ID_1_PLACEHOLDER;", o);
+		Assert.Contains("[pgs] achievements unlocked: " + Achievements.GOLCU + ";", o);
 		Assert.Contains("[pgs] leaderboard YOUR_LEADERBOARD_ID: 16", o);
 		Assert.Contains("TotalPlay = 2\n", o);
 		Assert.Contains("BallPlay_0 = 2\n", o);
@@ -61,6 +61,17 @@ public class SinglePlayer
 		Assert.Contains("StorePopup alpha=1", HostRun.Shown(o, "StorePopup"));
 		Assert.Contains("ContinuePopup alpha=1 anim=PopupOpen", HostRun.Shown(o, "ContinuePopup", 3));
 		Assert.Contains("[analytics] event Oyun / Bitti / 11", o);
+	}
+
+	[Fact]
+	public void ContinueCostStartsAtTwoInTheGameAfterLeavingThroughHome()
+	{
+		var h = new HostRun();
+		h.Prefs();
+		MainManager.playerTicket = 10;
+		string o = h.Run(new[] { "wait 2" }.Concat(Game(10, "trigger BallController Out", "call ContinueBox BtnYes", "call MenuManager BtnPause",
+			"call MenuManager BtnHome", "wait 1")).Concat(Game(10, "trigger BallController Out", "show ContinuePopup")).ToArray());
+		Assert.Contains("Tickets label=\"2®\"", HostRun.Shown(o, "ContinuePopup"));
 	}
 
 	[Fact]
