@@ -34,6 +34,7 @@ public class Settings
 	{
 		string o = new HostRun().Run("wait 2", Open, "wait 1", Pop, "pref Language");
 		Assert.Contains("English toggle=True", HostRun.Shown(o, P));
+		Assert.Contains("LangList [off]", HostRun.Shown(o, P));
 		Assert.Contains("Language = English", o);
 		Assert.Contains("[notification] #1 in 86400 s: Your ball is waiting for you", o);
 	}
@@ -70,7 +71,8 @@ public class Settings
 		string o = h.Run("wait 2", Open, "wait 1", "call SettingsPopup/Popup/Notifications Set false");
 		Assert.EndsWith("> call SettingsPopup/Popup/Notifications Set false\n[notification] all cancelled\n", o);
 
-		o = h.Run("wait 2", Open, "wait 1", Pop, "call SettingsPopup/Popup/LangList/Turkish Set true", "call SettingsPopup/Popup/Notifications Set true");
+		o = h.Run("wait 2", Open, "wait 1", Pop, "call SettingManager BtnLanguageSelect", "wait 0.1", "call SettingsPopup/Popup/LangList/Turkish Set true",
+			"call SettingsPopup/Popup/Notifications Set true");
 		Assert.Contains("Notifications toggle=False", HostRun.Shown(o, P));
 		Assert.Equal(1, Count(o, "[notification] #1"));
 		Assert.EndsWith("[notification] all cancelled\n[notification] #1 in 86400 s: Topun seni bekliyor | Geri dön ve en iyi skorunu geç!\n", o);

@@ -1,5 +1,5 @@
 // Stand-in for NGUI's Localization: reads Resources/Localization.txt beside the program, a CSV whose
-// header is KEY followed by the languages.
+// header is KEY followed by the languages. As NGUI's, it keeps the selected language in PlayerPrefs under "Language".
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -20,8 +20,10 @@ public static class Localization {
 		set {
 			Load();
 			int i = Array.IndexOf(languages, value);
-			if (i >= 0)
+			if (i >= 0) {
 				column = i + 1;
+				UnityEngine.PlayerPrefs.SetString("Language", value);
+			}
 		}
 	}
 
@@ -45,7 +47,7 @@ public static class Localization {
 		if (rows.Count == 0)
 			return;
 		languages = rows[0].Skip(1).Select(s => s.Trim()).ToArray();
-		column = languages.Length > 0 ? 1 : 0;
+		column = languages.Length > 0 ? Math.Max(Array.IndexOf(languages, UnityEngine.PlayerPrefs.GetString("Language")), 0) + 1 : 0;
 		foreach (string[] row in rows.Skip(1))
 			table[row[0]] = row;
 	}
