@@ -57,7 +57,8 @@ public static partial class Scenes
 		cm.cups = Enumerable.Range(0, 11).Select(i => S("CupManager/CupList/Cup" + i)).ToArray();
 
 		L("GameGui/Message");
-		Objs("GameGui", "BtnHome", "BtnRestart", "CenterLine", "TouchArea", "TouchArea2");
+		Objs("GameGui", "CenterLine", "TouchArea", "TouchArea2");
+		foreach (GameObject b in Objs("GameGui", "BtnHome", "BtnRestart")) Off(b);
 		for (int p = 1; p <= 2; p++)
 		{
 			string pl = "GameGui/Player" + p;
@@ -68,6 +69,7 @@ public static partial class Scenes
 			L(pl + "/Info/LevelLabel");
 			S(pl + "/Info/Flag");
 			for (int i = 1; i <= 5; i++) S(pl + "/Star" + i);
+			Off(Find(pl));
 		}
 
 		Obj("PauseGui");
@@ -102,7 +104,10 @@ public static partial class Scenes
 			}
 			string st = pl + "/P" + p + "MpStars";
 			StarsScript stars = Obj(st, typeof(StarsScript), typeof(Animation)).GetComponent<StarsScript>();
-			Clips(stars.gameObject, "StarsIn" + p, "StarsOut" + p);
+			// The clips' events: one IncreaseStars or DecreaseStars call a star.
+			Animation clips = stars.GetComponent<Animation>();
+			clips.AddClip(new AnimationClip("StarsIn" + p, () => { for (int i = 0; i < stars.stars.Length; i++) stars.IncreaseStars(); }));
+			clips.AddClip(new AnimationClip("StarsOut" + p, () => { for (int i = 0; i < stars.stars.Length; i++) stars.DecreaseStars(); }));
 			stars.playerNo = p;
 			stars.starLabel = L(st + "/StarLabel");
 			stars.stars = Enumerable.Range(0, 5).Select(i => S(st + "/Star" + i)).ToArray();
@@ -117,6 +122,7 @@ public static partial class Scenes
 		StoreManager store = Popup<StoreManager>("StorePopup");
 		string sp = "StorePopup/Popup/";
 		store.tabToggles = new[] { "TabCoin", "TabFree", "TabTicket" }.Select(t => Toggle(sp + t, store.ListTab)).ToArray();
+		foreach (UIToggle tab in store.tabToggles) tab.group = 2;
 		store.emptyLabel = L(sp + "EmptyLabel");
 		store.coinList = Obj(sp + "CoinList", typeof(UIGrid));
 		store.ticketList = Obj(sp + "TicketList", typeof(UIGrid));

@@ -51,6 +51,7 @@ public class Multiplayer
 			Assert.Matches("Winner\\\\n(Deniz|Lena)", HostRun.Shown(o, "GameGui/Message"));
 			Assert.Matches("  Player1\n(    .*\n)*?    Winner\n", HostRun.Shown(o, "MultiGui"));
 			Assert.Contains("PlayerLevel = 2\n", o);
+			Assert.Contains("P1MpStars\n      StarLabel label=\"2\"", HostRun.Shown(o, "MultiGui"));
 			Assert.Contains("PlayerCoin = 100\n", o);
 			Assert.DoesNotContain("[error]", o);
 

@@ -116,7 +116,8 @@ namespace UnityEngine
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
 
-		public void SampleAnimation(AnimationClip clip, float time) { if (clip != null && clip.action != null) clip.action(); }
+		/// <summary>Poses the object as the clip does at that time; a clip's events do not run, and there is no pose here.</summary>
+		public void SampleAnimation(AnimationClip clip, float time) {}
 
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{
