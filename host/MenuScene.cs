@@ -7,7 +7,9 @@ using static Build;
 
 public static partial class Scenes
 {
-	const string Sku = ".bouncesoccer";
+	// StoreManager looks the coin and ticket packs up by this suffix (SetProductsAndPrices, CollectCoin, CollectTicket);
+	// the room and ball packs, which only the scene and the server data name, carry a neutral one.
+	const string Sku = ".bouncesoccer", PackSku = ".pack";
 
 	static T A<T>(string path) where T : Component { return Obj(path, typeof(T)).GetComponent<T>(); }
 
@@ -58,8 +60,8 @@ public static partial class Scenes
 			new TicketPackData { id = "ticket2" + Sku, tickets = 20 },
 			new TicketPackData { id = "ticket3" + Sku, tickets = 50 },
 		};
-		os.roomPacks = new List<RoomPackData> { new RoomPackData { id = "room1" + Sku } };
-		os.ballPacks = Enumerable.Range(25, 5).Select(i => new BallPackData { id = "ball" + i + Sku, name = "Ball" + (i + 1) }).ToList();
+		os.roomPacks = new List<RoomPackData> { new RoomPackData { id = "room1" + PackSku } };
+		os.ballPacks = Enumerable.Range(25, 5).Select(i => new BallPackData { id = "ball" + i + PackSku, name = "Ball" + (i + 1) }).ToList();
 		os.skus = os.coinPacks.Select(p => p.id).Concat(os.ticketPacks.Select(p => p.id)).Concat(os.roomPacks.Select(p => p.id))
 			.Concat(os.ballPacks.Select(p => p.id)).ToArray();
 
@@ -99,7 +101,7 @@ public static partial class Scenes
 			material = new Material { name = "Ball" + (i + 1) },
 			trail = (TrailTypes)(i % 12),
 			price = 500 * i,
-			product = i > 24 ? "ball" + i + Sku : string.Empty,
+			product = i > 24 ? "ball" + i + PackSku : string.Empty,
 		}).ToArray();
 		A<BallShadow>("BallShadow").ball = bc.transform;
 

@@ -7,7 +7,7 @@ public class PlayGames
 	{
 		var h = new HostRun();
 		h.env["PLAYER_NAME"] = "Ayse";
-		h.env["PLAYER_AVATAR"] = "http://api.example/bouncysoccer/files/photo.png";
+		h.env["PLAYER_AVATAR"] = "http://api.example/files/photo.png";
 		return h;
 	}
 

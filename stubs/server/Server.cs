@@ -25,7 +25,7 @@ public static class ServerHost
 		Func<string, string> arg = name => args.SkipWhile(a => a != name).Skip(1).FirstOrDefault();
 		int port = int.Parse(arg("--port") ?? "8080");
 		string projectDir = typeof(ServerHost).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>().First(a => a.Key == "ProjectDir").Value;
-		using (Start(port, arg("--state") ?? Environment.GetEnvironmentVariable("SERVER_STATE") ?? Path.Combine(projectDir, "state"), arg("--data")))
+		using (Start(port, arg("--state") ?? Path.Combine(projectDir, "state")))
 		{
 			Console.WriteLine("[server] listening on 127.0.0.1:" + port);
 			Thread.Sleep(Timeout.Infinite);
@@ -92,15 +92,15 @@ class Server : IDisposable
 			catch (Exception) { return; }
 			HttpListenerRequest request = context.Request;
 			HttpListenerResponse response = context.Response;
-			string path = request.Url.AbsolutePath, file = Path.Combine(dataDir, "files", Path.GetFileName(path));
+			string path = request.Url.AbsolutePath, name = Path.GetFileName(path), file = Path.Combine(dataDir, "files", name);
 			byte[] body;
 			try
 			{
-				if (request.HttpMethod == "POST" && path == "/bouncysoccer/sync.php")
+				if (request.HttpMethod == "POST" && name == "sync.php")
 					body = Encoding.UTF8.GetBytes(Sync(Form(request)));
-				else if (request.HttpMethod == "POST" && path == "/bouncysoccer/multiplayer.php")
+				else if (request.HttpMethod == "POST" && name == "multiplayer.php")
 					body = Encoding.UTF8.GetBytes(Multiplayer(Form(request)));
-				else if (request.HttpMethod == "GET" && path.StartsWith("/bouncysoccer/files/") && File.Exists(file))
+				else if (request.HttpMethod == "GET" && path == "/files/" + name && File.Exists(file))
 				{
 					body = File.ReadAllBytes(file);
 					response.ContentType = "image/png";
