@@ -73,29 +73,19 @@ namespace Prime31 {
 		}
 
 		public static void submitScore(string leaderboardId, long score, string scoreTag) {
-			Records r = Load();
-			if (signedIn && (!r.scores.ContainsKey(leaderboardId) || r.scores[leaderboardId] < score)) {
-				r.scores[leaderboardId] = score;
-				Save(r);
-			}
+			Change(r => { if (!r.scores.ContainsKey(leaderboardId) || r.scores[leaderboardId] < score) r.scores[leaderboardId] = score; });
 		}
 
 		public static void unlockAchievement(string achievementId, bool showsCompletionNotification) {
-			Records r = Load();
-			if (signedIn && !r.unlockedAchievements.Contains(achievementId)) {
-				r.unlockedAchievements.Add(achievementId);
-				Save(r);
-			}
+			Change(r => { if (!r.unlockedAchievements.Contains(achievementId)) r.unlockedAchievements.Add(achievementId); });
 		}
 
 		public static void incrementAchievement(string achievementId, int numSteps) {
-			Records r = Load();
-			Add(r, r.achievementSteps, achievementId, numSteps);
+			Change(r => Add(r.achievementSteps, achievementId, numSteps));
 		}
 
 		public static void incrementEvent(string eventId, int steps) {
-			Records r = Load();
-			Add(r, r.events, eventId, steps);
+			Change(r => Add(r.events, eventId, steps));
 		}
 
 		public static void showAchievements() {
@@ -112,11 +102,17 @@ namespace Prime31 {
 			Console.WriteLine("[pgs] leaderboard " + leaderboardId + ": " + (r.scores.ContainsKey(leaderboardId) ? r.scores[leaderboardId].ToString() : "no score"));
 		}
 
-		static void Add(Records r, Dictionary<string, long> record, string id, int n) {
-			if (signedIn) {
-				record[id] = (record.ContainsKey(id) ? record[id] : 0) + n;
-				Save(r);
-			}
+		/// <summary>The player's records change only while signed in, and are kept at once.</summary>
+		static void Change(Action<Records> change) {
+			if (!signedIn)
+				return;
+			Records r = Load();
+			change(r);
+			Save(r);
+		}
+
+		static void Add(Dictionary<string, long> record, string id, int n) {
+			record[id] = (record.ContainsKey(id) ? record[id] : 0) + n;
 		}
 
 		static string Join(Dictionary<string, long> record) {
