@@ -100,6 +100,7 @@ public class CrowdScript : MonoBehaviour {
 	void Chains(){
 		
 		state = false;
+		CancelInvoke("Anim");
 		
 		crowdsMaterial.SetTextureOffset("_MainTex", new Vector2(0,0));
 	}

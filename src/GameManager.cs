@@ -295,6 +295,7 @@ public class GameManager : MonoBehaviour
         ClearAllStoppers();
 
         StopAllCoroutines();
+        CancelInvoke("GenerateStoppers");
 
         goalLeft.ResetPos();
         goalRight.ResetPos();
@@ -303,6 +304,7 @@ public class GameManager : MonoBehaviour
     public void ContinueGame()
     {
         StopAllCoroutines();
+        CancelInvoke("GenerateStoppers");
 
         ClearAllStoppers();
         BallController.ins.ReadyToGame();
@@ -340,7 +342,7 @@ public class GameManager : MonoBehaviour
             this.score.text = score.ToString();
         }
 
-        if (score % 10 == 0 && score > 0)
+        if (playerId == 1 && score % 10 == 0 && score > 0)
         {
             ChangeGround();
         }

@@ -24,14 +24,14 @@ public static class GetChild  {
 		var controlObj = obj.transform.FindChild (objName);
 
 		// Only the exact empty string skips the second level; null does not.
-		if ( childName != string.Empty ) 
+		if ( childName != string.Empty && controlObj != null ) 
 			controlObj = controlObj.transform.FindChild (childName);
 		
 		// The message names only obj and objName, even when childName was the level not found.
 		if ( controlObj == null )
 			Debug.LogError ("'"+ obj.name +"' altında '" + objName + "' <GameObject> bulunamadı !");
 
-		return controlObj.gameObject;
+		return controlObj == null ? null : controlObj.gameObject;
 	}
 
 	#endregion
@@ -49,13 +49,13 @@ public static class GetChild  {
 	public static UILabel Label (GameObject obj, string objName, string childName) {
 		var control = obj.transform.FindChild (objName);
 
-		if ( childName != string.Empty ) 
+		if ( childName != string.Empty && control != null ) 
 			control = control.transform.FindChild (childName);
 		
 		if ( control == null )
 			Debug.LogError ("'"+ obj.name +"' altında '" + objName + "' <UILabel> bulunamadı !");
 
-		return control.GetComponent<UILabel>();
+		return control == null ? null : control.GetComponent<UILabel>();
 	}
 	
 	public static UISprite Sprite (GameObject obj, string childName) {
@@ -65,13 +65,13 @@ public static class GetChild  {
 	public static UISprite Sprite (GameObject obj, string objName, string childName) {
 		var control = obj.transform.FindChild (objName);
 
-		if ( childName != string.Empty ) 
+		if ( childName != string.Empty && control != null ) 
 			control = control.transform.FindChild (childName);
 		
 		if ( control == null )
 			Debug.LogError ("'"+ obj.name +"' altında '" + objName + "' <UISprite> bulunamadı !");
 
-		return control.GetComponent<UISprite>();
+		return control == null ? null : control.GetComponent<UISprite>();
 	}
 
 
@@ -82,13 +82,13 @@ public static class GetChild  {
 	public static UIWidget Widget (GameObject obj, string objName, string childName) {
 		var control = obj.transform.FindChild (objName);
 
-		if ( childName != string.Empty ) 
+		if ( childName != string.Empty && control != null ) 
 			control = control.transform.FindChild (childName);
 		
 		if ( control == null )
 			Debug.LogError ("'"+ obj.name +"' altında '" + objName + "' <UIWidget> bulunamadı !");
 
-		return control.GetComponent<UIWidget>();
+		return control == null ? null : control.GetComponent<UIWidget>();
 	}
 
 
@@ -99,13 +99,13 @@ public static class GetChild  {
 	public static UITexture Texture (GameObject obj, string objName, string childName) {
 		var control = obj.transform.FindChild (objName);
 
-		if ( childName != string.Empty ) 
+		if ( childName != string.Empty && control != null ) 
 			control = control.transform.FindChild (childName);
 		
 		if ( control == null )
 			Debug.LogError ("'"+ obj.name +"' altında '" + objName + "' <UITexture> bulunamadı !");
 
-		return control.GetComponent<UITexture>();
+		return control == null ? null : control.GetComponent<UITexture>();
 	}
 
 
@@ -116,13 +116,13 @@ public static class GetChild  {
 	public static UIButton Button (GameObject obj, string objName, string childName) {
 		var control = obj.transform.FindChild (objName);
 
-		if ( childName != string.Empty ) 
+		if ( childName != string.Empty && control != null ) 
 			control = control.transform.FindChild (childName);
 		
 		if ( control == null )
 			Debug.LogError ("'"+ obj.name +"' altında '" + objName + "' <UIButton> bulunamadı !");
 
-		return control.GetComponent<UIButton>();
+		return control == null ? null : control.GetComponent<UIButton>();
 	}
 
 
@@ -133,13 +133,13 @@ public static class GetChild  {
 	public static UIToggle Toggle (GameObject obj, string objName, string childName) {
 		var control = obj.transform.FindChild (objName);
 
-		if ( childName != string.Empty ) 
+		if ( childName != string.Empty && control != null ) 
 			control = control.transform.FindChild (childName);
 		
 		if ( control == null )
 			Debug.LogError ("'"+ obj.name +"' altında '" + objName + "' <UIToggle> bulunamadı !");
 
-		return control.GetComponent<UIToggle>();
+		return control == null ? null : control.GetComponent<UIToggle>();
 	}
 
 	public static UISlider Slider (GameObject obj, string childName) {
@@ -149,13 +149,13 @@ public static class GetChild  {
 	public static UISlider Slider (GameObject obj, string objName, string childName) {
 		var control = obj.transform.FindChild (objName);
 
-		if ( childName != string.Empty ) 
+		if ( childName != string.Empty && control != null ) 
 			control = control.transform.FindChild (childName);
 		
 		if ( control == null )
 			Debug.LogError ("'"+ obj.name +"' altında '" + objName + "' <UISlider> bulunamadı !");
 
-		return control.GetComponent<UISlider>();
+		return control == null ? null : control.GetComponent<UISlider>();
 	}
 	#endregion
 }

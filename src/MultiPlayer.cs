@@ -74,7 +74,8 @@ public class MultiPlayer : MonoBehaviour
         currentSeed = -seed;
 
 		recordData = new List<GameData>();
-        StartCoroutine(SendPing());
+        StopCoroutine("SendPing");
+        StartCoroutine("SendPing");
     }
 
     public void AddData(float time, Vector3 pos, Vector3 vel, GameEvents evnt)
@@ -120,7 +121,7 @@ public class MultiPlayer : MonoBehaviour
         form.AddField("room_id", currentRoom.ToString());
         form.AddField("difficulty", Rooms[currentRoom].difficulty.ToString());
         form.AddField("user_level", MainManager.playerLevel.ToString());
-        form.AddField("average_time", UserPrefs.GetFloat("Room" + currentGame.roomId + "Time", 0f).ToString());
+        form.AddField("average_time", UserPrefs.GetFloat("Room" + currentRoom + "Time", 0f).ToString());
         form.AddField("version", 12.ToString());
         form.AddField("cmd", "find_game");
 
@@ -149,6 +150,7 @@ public class MultiPlayer : MonoBehaviour
                 }
                 catch (Exception e)
                 {
+                    currentGame = null;
                     Debug.Log(e.Message);
                     Debug.Log(e.StackTrace);
                     Debug.Log(www.text);
@@ -462,7 +464,7 @@ public class MultiPlayer : MonoBehaviour
     public void MPUpdate()
     {
         isConnected = false;
-        StopCoroutine(SendPing());
+        StopCoroutine("SendPing");
         MenuManager.ins.BtnHome();
         MessageBox.Show(Localization.Get("NewVersionTitle") + "\n" + Localization.Get("NewVersionDescription"), MessageBoxTypes.OkCancel, AlertTypes.Warning);
         MessageBox.messageOk += () => {
@@ -473,7 +475,7 @@ public class MultiPlayer : MonoBehaviour
     public void MPClosed()
     {
         isConnected = false;
-        StopCoroutine(SendPing());
+        StopCoroutine("SendPing");
         MenuManager.ins.BtnHome();
         MessageBox.Show(Localization.Get("ServerMaintenance"), MessageBoxTypes.OnlyOk, AlertTypes.Warning);
     }
@@ -481,7 +483,7 @@ public class MultiPlayer : MonoBehaviour
     public void Disconnect()
     {
         isConnected = false;
-        StopCoroutine(SendPing());
+        StopCoroutine("SendPing");
         MessageBox.Show(Localization.Get("ConnectionProblem") + "\n" + Localization.Get("CheckConnection"), MessageBoxTypes.OnlyOk, AlertTypes.Warning);
         MenuManager.ins.BtnHome();
     }
@@ -500,6 +502,8 @@ public class MultiPlayer : MonoBehaviour
             if (www.text == "pong")
             {
                 yield return new WaitForSeconds(10f);
+                if (!MainManager.gameEnded)
+                    StartCoroutine("SendPing");
             }
             else
             {

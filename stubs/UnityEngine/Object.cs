@@ -179,6 +179,9 @@ namespace UnityEngine
 			return co;
 		}
 		public void StopCoroutine(IEnumerator routine) { foreach (Coroutine c in Engine.coroutines) if (c.owner == this && c.routine == routine) c.done = true; }
+		// By name: runs the named method's coroutine; only such a start can be stopped by name.
+		public Coroutine StartCoroutine(string methodName) { Coroutine co = StartCoroutine((IEnumerator)Send(methodName)); co.name = methodName; return co; }
+		public void StopCoroutine(string methodName) { foreach (Coroutine c in Engine.coroutines) if (c.owner == this && c.name == methodName) c.done = true; }
 		public void StopAllCoroutines() { Engine.StopCoroutines(this); }
 	}
 
@@ -238,6 +241,7 @@ namespace UnityEngine
 	{
 		internal MonoBehaviour owner;
 		internal IEnumerator routine;
+		internal string name;
 		internal bool done, endOfFrame;
 		internal Func<bool> ready;
 	}
