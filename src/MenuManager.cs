@@ -758,7 +758,7 @@ public class MenuManager : MonoBehaviour {
 		int dailyScore = StatsManager.ins.GetDailyScore();
 		int tmpScore = 0;
 		int cupNo = -1;
-		float animSpeed = 3f / (float)newScore;
+		float animSpeed = 3f / newScore;
 		animSpeed = Mathf.Clamp(animSpeed,0.1f,0.8f);
 		while(tmpScore <= newScore) {
 			if(tmpScore > 5 && (tmpScore % 5) == 0) {
@@ -1075,7 +1075,7 @@ public class MenuManager : MonoBehaviour {
 		GarnodorTools.Analytics.LogEvent("Menu Butonları","Skor Tablosu");
 		SoundManager.ins.PlayFromPool(AudioType.UI_BUTTON);
 		PanelClose();
-		PlayCenter.ShowLeaderboard("YOUR_LEADERBOARD_ID");
+		PlayCenter.ShowLeaderboard(Leaderboards.Goals);
 	}
 	
 	void OnEnable() {

@@ -62,13 +62,12 @@ public class OpponentController : MonoBehaviour {
 				isClose = true;
 			}
 			if(isClose){
-				var delta = dist / 2f;
-				var trans = Mathf.Clamp(delta, 0.1f, 1f);
+				var alpha = Mathf.Clamp(dist / 2f, 0.1f, 1f);
 				if(dist > 2f){
-					trans = 1f;
+					alpha = 1f;
 					isClose = false;
 				}
-				myRenderer.material.SetColor("_ReflectColor", new Color(0.2f, 0.2f, 0.2f, trans));
+				myRenderer.material.SetColor("_ReflectColor", new Color(0.2f, 0.2f, 0.2f, alpha));
 			}
 		}
 	}
@@ -84,20 +83,19 @@ public class OpponentController : MonoBehaviour {
 			myRigidbody.MovePosition(new Vector3(-data.posX, -data.posY, 1));
 			myRigidbody.velocity = new Vector3(-data.velX, -data.velY, 0);
 			myRigidbody.angularVelocity = new Vector3(Random.Range(0f, 90f), Random.Range(0f, 90f), Random.Range(0f, 90f));
-			// Event codes: 0 shot, 1 goal, 2 post, 3 blocker, 4 out. Only 3 and 4 end the
-			// opponent's turn.
-			if(data.evnt == 0){
+			// Only a stopper or an out ends the opponent's turn.
+			if(data.evnt == (int)GameEvents.Kick){
 				SoundManager.ins.PlayFromPool(AudioType.SHOOT);
-			}else if(data.evnt == 1){
+			}else if(data.evnt == (int)GameEvents.Goal){
 				SoundManager.ins.PlayFromPool(AudioType.FILE);
 				SoundManager.ins.PlayFromPool(AudioType.GOAL);
-			}else if(data.evnt == 2){
+			}else if(data.evnt == (int)GameEvents.GoalPost){
 				SoundManager.ins.PlayFromPool(AudioType.GOALPOST);
-			}else if(data.evnt == 3){
+			}else if(data.evnt == (int)GameEvents.Stopper){
 				SoundManager.ins.PlayFromPool(AudioType.STOPPER);
 				onOut = true;
 				MenuManager.ins.GameContinue(2);
-			}else if(data.evnt == 4){
+			}else if(data.evnt == (int)GameEvents.Out){
 				onOut = true;
 				MenuManager.ins.GameContinue(2);
 			}

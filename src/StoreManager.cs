@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using PlayGameServices = Prime31.GPGManager;
 public class StoreManager : MonoBehaviour {
 
 	#region Public Variables
@@ -133,8 +132,8 @@ public class StoreManager : MonoBehaviour {
 		OnlineSettings.settingsChanged+=SettingsChanged;
 		
 		//Add event handler
-		PlayGameServices.authenticationSucceededEvent += PlayGameAuthenticationSucceeded;
-		PlayGameServices.authenticationFailedEvent += PlayGameAuthenticationFailed;
+		Prime31.GPGManager.authenticationSucceededEvent += PlayGameAuthenticationSucceeded;
+		Prime31.GPGManager.authenticationFailedEvent += PlayGameAuthenticationFailed;
 	}
 	void OnDisable(){
 		//Remove event handler
@@ -142,8 +141,8 @@ public class StoreManager : MonoBehaviour {
 		OnlineSettings.settingsChanged-=SettingsChanged;
 		
 		//Remove event handler
-		PlayGameServices.authenticationSucceededEvent -= PlayGameAuthenticationSucceeded;
-		PlayGameServices.authenticationFailedEvent -= PlayGameAuthenticationFailed;
+		Prime31.GPGManager.authenticationSucceededEvent -= PlayGameAuthenticationSucceeded;
+		Prime31.GPGManager.authenticationFailedEvent -= PlayGameAuthenticationFailed;
 	}
 	
 	void PlayGameAuthenticationSucceeded( string param ){
