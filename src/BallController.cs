@@ -55,11 +55,11 @@ public class BallController : MonoBehaviour {
 		
 		myRigidbody = this.rigidbody;
 		
-		for(int ie=0; ie<balls.Length; ie++){
+		for(int i=0; i<balls.Length; i++){
 			
 			// Unlock state is saved under the ball's name and defaults to available unless the
 			// ball is marked locked.
-			balls[ie].available = UserPrefs.GetBool( balls[ie].name, !balls[ie].locked);
+			balls[i].available = UserPrefs.GetBool( balls[i].name, !balls[i].locked);
 		}
 	}
 	
@@ -162,9 +162,9 @@ public class BallController : MonoBehaviour {
 	void DisableTrails(){
 		
 		// Turns off all children of the ball, not only the entries in trails.
-		for(int im=0; im<ballTransform.childCount; im++){
+		for(int i=0; i<ballTransform.childCount; i++){
 			
-			ballTransform.GetChild(im).gameObject.SetActive(false);
+			ballTransform.GetChild(i).gameObject.SetActive(false);
 		}
 	}
 	
@@ -203,9 +203,7 @@ public class BallController : MonoBehaviour {
 		
 			// Each kick replaces the velocity, giving (5, 6, 0) toward the right or (-5, 6, 0)
 			// toward the left.
-			Vector3 vel = new Vector3(direction?speed:-speed, bounce, 0);
-			
-			myRigidbody.velocity = vel;
+			myRigidbody.velocity = new Vector3(direction?speed:-speed, bounce, 0);
 			
 			myRigidbody.angularVelocity = new Vector3(Random.Range(0.0f,90.0f),Random.Range(0.0f,90.0f),Random.Range(0.0f,90.0f));
 			
@@ -228,9 +226,7 @@ public class BallController : MonoBehaviour {
 			// (-5, 3, 0).
 			direction = false;
 			
-			Vector3 vel = new Vector3(-speed, bounce/2, 0);
-					
-			myRigidbody.velocity = vel;
+			myRigidbody.velocity = new Vector3(-speed, bounce/2, 0);
 			
 			GameManager.ins.Goal(true, 1);
 			
@@ -243,9 +239,7 @@ public class BallController : MonoBehaviour {
 			
 			direction = true;
 			
-			Vector3 vel = new Vector3(speed, bounce/2, 0);
-			
-			myRigidbody.velocity = vel;
+			myRigidbody.velocity = new Vector3(speed, bounce/2, 0);
 			
 			GameManager.ins.Goal(false, 1);
 			
@@ -265,21 +259,19 @@ public class BallController : MonoBehaviour {
 			
 		}else if(collision.transform.tag == "Stopper"){
 			
-			float bSc = 1;
+			float bounceScale = 1;
 			
 			// The ball bounces up if it is above the stopper's centre and down otherwise, with
 			// velocity (1, ±30, 0).
 			if(ballTransform.position.y>collision.transform.position.y)
 			{
-				bSc = 5.0f;
+				bounceScale = 5.0f;
 			}else {
 				
-				bSc = -5.0f;
+				bounceScale = -5.0f;
 			}
 			
-			Vector3 vel = new Vector3( speed/5, bounce*bSc, 0);
-			
-			myRigidbody.velocity = vel;
+			myRigidbody.velocity = new Vector3( speed/5, bounce*bounceScale, 0);
 			
 			SoundManager.ins.PlayFromPool(AudioType.STOPPER);
 			

@@ -128,8 +128,7 @@ public class GiftManager : MonoBehaviour {
 			{
 				if(gift.ID == obj.name)
 				{
-					bool res = AcceptGiftWithId(gift);
-					if(res)
+					if(AcceptGiftWithId(gift))
 					{
 						obj.SetActive(false);
 					}
@@ -204,8 +203,7 @@ public class GiftManager : MonoBehaviour {
 			{
 				if(gift.ID == obj.name)
 				{
-					bool res = AcceptWishWithGift(gift);
-					if(res)
+					if(AcceptWishWithGift(gift))
 					{
 						obj.SetActive(false);
 					}

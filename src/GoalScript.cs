@@ -64,8 +64,7 @@ public class GoalScript : MonoBehaviour
         goalSize = UnityEngine.Random.Range(0.8f + (diff / 2), 1.5f + diff);
         float max = 5.5f - goalSize;
 
-        float pos = UnityEngine.Random.Range(-max, max);
-        SetPos(pos, goalSize, move);
+        SetPos(UnityEngine.Random.Range(-max, max), goalSize, move);
     }
 
 	public void SetPos(float pos, float size, bool move = false)

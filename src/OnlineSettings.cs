@@ -44,8 +44,7 @@ public class OnlineSettings : MonoBehaviour
         {
             try
             {
-                SettingsData Settings = JsonConvert.DeserializeObject<SettingsData>(SettingsString);
-                settings = Settings;
+                settings = JsonConvert.DeserializeObject<SettingsData>(SettingsString);
                 PresetSettings();
             }
             catch
@@ -156,9 +155,7 @@ public class OnlineSettings : MonoBehaviour
             {
                 try
                 {
-                    DateTime paramDateTime = System.DateTime.Now;
-                    TimeSpan timeSpan = paramDateTime.Subtract(new DateTime(1970, 1, 1));
-                    int currentTimeStamp = (int)timeSpan.TotalSeconds;
+                    int currentTimeStamp = (int)DateTime.Now.Subtract(new DateTime(1970, 1, 1)).TotalSeconds;
 
                     SettingsData newSettings = JsonConvert.DeserializeObject<SettingsData>(www.text);
                     if (newSettings != null)

@@ -53,8 +53,7 @@ public class PathSpline  {
     }
     Vector3 Point(float ratio){
 
-        float u = ratio > 1f ? 1f : ratio;
-        return Interp(u);
+        return Interp(ratio > 1f ? 1f : ratio);
     }
     public bool Place (Transform position, float speed) {
         return Place (position, speed, Vector3.up);

@@ -47,8 +47,7 @@ public class StatsManager : MonoBehaviour
 		}
 		for(int i=0; i < bars.Length; ++i) {
 			int score = UserPrefs.GetInt("ScoreStats_"+i, 0);
-			float val = score > 0 ? ((float)(score) / (float)max) : 0;
-			bars[i].value = val;
+			bars[i].value = score > 0 ? (float)score / max : 0;
 			scores[i].text = score.ToString();
 		}
 		
