@@ -16,7 +16,7 @@ public class CameraManager : MonoBehaviour
 		}
 	}
 
-	float currentSize = 15;
+	float targetFieldOfView = 15;
 
 	void Start()
 	{
@@ -29,8 +29,8 @@ public class CameraManager : MonoBehaviour
 			{
 			   // Eases the field of view toward 20 (play) or 15 (menu), stopping within 0.1 so
 			   // easing doesn't continue indefinitely.
-			   cam.fieldOfView = Mathf.Lerp(cam.fieldOfView, currentSize, Time.deltaTime * 5.0f);
-				if(Mathf.Abs(cam.fieldOfView - currentSize) < 0.1f)
+			   cam.fieldOfView = Mathf.Lerp(cam.fieldOfView, targetFieldOfView, Time.deltaTime * 5.0f);
+				if(Mathf.Abs(cam.fieldOfView - targetFieldOfView) < 0.1f)
 					changing = false;
 				
 			}
@@ -40,11 +40,11 @@ public class CameraManager : MonoBehaviour
 	{
 		if(gameMode)
 		{
-			currentSize = 20;
+			targetFieldOfView = 20;
 		}
 		else
 		{
-			currentSize = 15;
+			targetFieldOfView = 15;
 		}
 		changing = true;
 	}

@@ -166,10 +166,10 @@ public class GameManager : MonoBehaviour
 		float t = 500; //toplam süre
 		for (float i = 0; i <= t; i++)
 		{
-			float diff2 = 1 - (i / t);
+			float remaining = 1 - (i / t);
 
-			goalLeftSizeCurve.AddKey(i * 2, UnityEngine.Random.Range(0.8f + (diff2 / 2), 1.5f + diff2));
-			goalRightSizeCurve.AddKey(i * 2, UnityEngine.Random.Range(0.8f + (diff2 / 2), 1.5f + diff2));
+			goalLeftSizeCurve.AddKey(i * 2, UnityEngine.Random.Range(0.8f + (remaining / 2), 1.5f + remaining));
+			goalRightSizeCurve.AddKey(i * 2, UnityEngine.Random.Range(0.8f + (remaining / 2), 1.5f + remaining));
 		}
 
 
@@ -190,13 +190,13 @@ public class GameManager : MonoBehaviour
 		stopperDatas = new StopperData[sCount];
 		for (int i = 0; i < sCount; i++)
 		{
-            bool n = UnityEngine.Random.Range(0f, 1f) > 0.5f;
-            float f = UnityEngine.Random.Range(0.5f, 1.5f);
+            bool direction = UnityEngine.Random.Range(0f, 1f) > 0.5f;
+            float speed = UnityEngine.Random.Range(0.5f, 1.5f);
 
             stopperDatas[i] = new StopperData(
                 centerPoses[i].GetChild(UnityEngine.Random.Range(0, centerPoses[i].childCount)),
-                n,
-                f
+                direction,
+                speed
                );
 		}
     }

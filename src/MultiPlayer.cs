@@ -248,7 +248,7 @@ public class MultiPlayer : MonoBehaviour
             ClearRooms();
         }
 
-        float y = 0;
+        float x = 0;
         int cId = 0;
 
         for (int i = 0; i < Rooms.Length; i++)
@@ -359,10 +359,10 @@ public class MultiPlayer : MonoBehaviour
 
 
                 newRoom.transform.parent = roomList.transform;
-                newRoom.transform.localPosition = new Vector3(y, 0, 0);
+                newRoom.transform.localPosition = new Vector3(x, 0, 0);
                 newRoom.transform.localScale = new Vector3(1, 1, 1);
 
-                y += 500;
+                x += 500;
             }
         }
 
@@ -443,8 +443,8 @@ public class MultiPlayer : MonoBehaviour
         WWW www = new WWW("http://api.example/bouncysoccer/multiplayer.php", form);
 
         int times = UserPrefs.GetInt("Room" + currentGame.roomId + "Play", 0);
-        float timeTotal = UserPrefs.GetFloat("Room" + currentGame.roomId + "Time", 0f);
-        float newTime = (timeTotal * times + gameDuration) / (times + 1);
+        float averageTime = UserPrefs.GetFloat("Room" + currentGame.roomId + "Time", 0f);
+        float newTime = (averageTime * times + gameDuration) / (times + 1);
         UserPrefs.SetFloat("Room" + currentGame.roomId + "Time", newTime);
         UserPrefs.SetInt("Room" + currentGame.roomId + "Play", times + 1);
     }

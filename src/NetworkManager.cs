@@ -95,12 +95,12 @@ public class NetworkManager : MonoBehaviour {
 
     IEnumerator DownloadBillboard()
     {
-        WWW banner = new WWW(OnlineSettings.ins.settings.billboardBanner);
-        yield return banner;
-        if (banner.error == null)
+        WWW billboard = new WWW(OnlineSettings.ins.settings.billboardBanner);
+        yield return billboard;
+        if (billboard.error == null)
         {
-            billboard1.material.SetTexture("_MainTex", banner.texture);
-            billboard2.material.SetTexture("_MainTex", banner.texture);
+            billboard1.material.SetTexture("_MainTex", billboard.texture);
+            billboard2.material.SetTexture("_MainTex", billboard.texture);
         }
     }
 }

@@ -48,15 +48,15 @@ public class SettingManager : MonoBehaviour
 		ListLanguages();
 		
 		// detect system language to select in game, if not set prev lang
-		string trans = "English";
+		string systemLanguage = "English";
 		foreach(string lang in Localization.knownLanguages) {
 			if (lang == Application.systemLanguage.ToString())
-				trans = lang;
+				systemLanguage = lang;
 		}
 		
 		if (UserPrefs.GetString("Language", "-") == "-") {
-			UserPrefs.SetString("Language", trans);
-			Localization.language = trans;
+			UserPrefs.SetString("Language", systemLanguage);
+			Localization.language = systemLanguage;
 		}
 		
 		GetChild.Toggle(langList, UserPrefs.GetString("Language", "English")).Set(true, true);

@@ -59,15 +59,15 @@ public class WheelManager : MonoBehaviour
 		if(rotating)
 		{
 			// A spin always lasts ten seconds. The curve is sampled over 0..1, and End runs once
-			// diff reaches 1.
-			float diff = (Time.time - wheelTime) / 10f;
-			float temp = curve.Evaluate(diff) * -1;
+			// progress reaches 1.
+			float progress = (Time.time - wheelTime) / 10f;
+			float curveOffset = curve.Evaluate(progress) * -1;
 			
 			for(int i = 0; i < prizeObjs.Length; i++)
 			{
 				// C# % keeps the dividend's sign, so with a non-negative curve the shift stays in
 				// (-totalLength, 0]. Boxes past -715 jump to the right end so the strip loops.
-				prizeObjs[i].transform.localPosition = new Vector3( (temp * finalPos) % totalLength + ( (i * boxSize) - totalLength/2), 0, 0);
+				prizeObjs[i].transform.localPosition = new Vector3( (curveOffset * finalPos) % totalLength + ( (i * boxSize) - totalLength/2), 0, 0);
 				
 				if(prizeObjs[i].transform.localPosition.x < -715f)
 				{
@@ -75,7 +75,7 @@ public class WheelManager : MonoBehaviour
 				}
 			}
 			
-			if(diff >= 1)
+			if(progress >= 1)
 			{
 				End();
 			}
@@ -84,61 +84,60 @@ public class WheelManager : MonoBehaviour
 	
 	void Init()
 	{
-		int temp = 1;
+		int backgroundIndex = 1;
 		prizeObjs = new GameObject[prizeItems.Length];
 		for (int i = 0; i < prizeItems.Length; i++) 
 		{
-			GameObject temp2;
-			temp2 = Instantiate(itemObj) as GameObject;
-			temp2.transform.parent = listParent;
-			temp2.transform.localScale = Vector3.one;
-			temp2.transform.localPosition = new Vector3( (i * boxSize) - (prizeItems.Length/2) * boxSize, 0f, 0f);
-			temp2.SetActive(true);
+			GameObject prizeObj = Instantiate(itemObj) as GameObject;
+			prizeObj.transform.parent = listParent;
+			prizeObj.transform.localScale = Vector3.one;
+			prizeObj.transform.localPosition = new Vector3( (i * boxSize) - (prizeItems.Length/2) * boxSize, 0f, 0f);
+			prizeObj.SetActive(true);
 
 			// Background sprites cycle through prize_box_1 to prize_box_6.
-			GetChild.Sprite(temp2, "background").spriteName = "prize_box_" + temp;
+			GetChild.Sprite(prizeObj, "background").spriteName = "prize_box_" + backgroundIndex;
 			
-			temp++;
-			if (temp > 6)
-				temp = 1;
+			backgroundIndex++;
+			if (backgroundIndex > 6)
+				backgroundIndex = 1;
 			
 			if(prizeItems[i].prizeType == PrizeTypes.Coin)
             {
-				GetChild.Label(temp2, "value").text = "+" + prizeItems[i].prize + "[FED518]©[-]";
+				GetChild.Label(prizeObj, "value").text = "+" + prizeItems[i].prize + "[FED518]©[-]";
 				
 				if (prizeItems[i].prize > 500)
-					GetChild.Sprite(temp2, "icon").spriteName = "coin_prize_3";
+					GetChild.Sprite(prizeObj, "icon").spriteName = "coin_prize_3";
 				else
 				if (prizeItems[i].prize > 300)
-					GetChild.Sprite(temp2, "icon").spriteName = "coin_prize_2";
+					GetChild.Sprite(prizeObj, "icon").spriteName = "coin_prize_2";
 				else
-					GetChild.Sprite(temp2, "icon").spriteName = "coin_prize_1";
+					GetChild.Sprite(prizeObj, "icon").spriteName = "coin_prize_1";
             }
             else
 				if (prizeItems[i].prizeType == PrizeTypes.Ticket)
 				{
-					GetChild.Label(temp2, "value").text = "+" + prizeItems[i].prize + "[5bac2f]®[-]";
+					GetChild.Label(prizeObj, "value").text = "+" + prizeItems[i].prize + "[5bac2f]®[-]";
 					if (prizeItems[i].prize > 2)
-						GetChild.Sprite(temp2, "icon").spriteName = "ticket_prize_3";
+						GetChild.Sprite(prizeObj, "icon").spriteName = "ticket_prize_3";
 					else
 						if (prizeItems[i].prize > 1)
-							GetChild.Sprite(temp2, "icon").spriteName = "ticket_prize_2";
+							GetChild.Sprite(prizeObj, "icon").spriteName = "ticket_prize_2";
 					else
-						GetChild.Sprite(temp2, "icon").spriteName = "ticket_prize_1";
+						GetChild.Sprite(prizeObj, "icon").spriteName = "ticket_prize_1";
 				}
 				else
 				{
-					GetChild.Label(temp2, "value").text = Localization.Get(prizeItems[i].prizeType.ToString());
+					GetChild.Label(prizeObj, "value").text = Localization.Get(prizeItems[i].prizeType.ToString());
 
 					if(prizeItems[i].prizeType == PrizeTypes.FreeBall)
-						GetChild.Sprite(temp2, "icon").spriteName = "ball_prize";
+						GetChild.Sprite(prizeObj, "icon").spriteName = "ball_prize";
 					else if(prizeItems[i].prizeType == PrizeTypes.PrizeWheel)
-						GetChild.Sprite(temp2, "icon").spriteName = "retry_prize";
+						GetChild.Sprite(prizeObj, "icon").spriteName = "retry_prize";
 			   }
 			
-			GetChild.Sprite(temp2, "icon").MakePixelPerfect();
+			GetChild.Sprite(prizeObj, "icon").MakePixelPerfect();
 			
-			prizeObjs[i] = temp2;
+			prizeObjs[i] = prizeObj;
 			
 			// totalLength ends at count * boxSize, so 8 items give 1800. It only resets with the
 			// object, so Init must run once.

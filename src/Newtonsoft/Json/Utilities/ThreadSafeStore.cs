@@ -19,37 +19,37 @@ namespace Newtonsoft.Json.Utilities
     {
       if (this._store == null)
         return this.AddValue(key);
-      TValue obj;
-      if (!this._store.TryGetValue(key, out obj))
+      TValue value;
+      if (!this._store.TryGetValue(key, out value))
         return this.AddValue(key);
       else
-        return obj;
+        return value;
     }
 
     TValue AddValue(TKey key)
     {
       // The creator runs outside the lock, so two threads can both build a value for one key;
       // whichever is stored first is returned to both.
-      TValue obj1 = this._creator(key);
+      TValue value = this._creator(key);
       lock (this._lock)
       {
         if (this._store == null)
         {
           this._store = new Dictionary<TKey, TValue>();
-          this._store[key] = obj1;
+          this._store[key] = value;
         }
         else
         {
-          TValue obj2;
-          if (this._store.TryGetValue(key, out obj2))
-            return obj2;
+          TValue existingValue;
+          if (this._store.TryGetValue(key, out existingValue))
+            return existingValue;
           // Copy, then swap, so readers in Get, which take no lock, never see a dictionary being
           // changed.
-          Dictionary<TKey, TValue> dictionary = new Dictionary<TKey, TValue>((IDictionary<TKey, TValue>)this._store);
-          dictionary[key] = obj1;
-          this._store = dictionary;
+          Dictionary<TKey, TValue> newStore = new Dictionary<TKey, TValue>(this._store);
+          newStore[key] = value;
+          this._store = newStore;
         }
-        return obj1;
+        return value;
       }
     }
   }
